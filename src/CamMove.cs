@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public struct CamMove
+{
+	 public SPosition position;
+ 	 public SMove move;
+	 public float time;
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public enum DRAWING_TYPE
+{
+  NOTHING,
+  OPENBASE,
+  SETTEXT,
+  SETIMAGE
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using System.Runtime.CompilerServices;
+
+public enum E_PARSER_PARAMETER_IS
+{
+    EPPI_SPECIFIED,
+    EPPI_DEFAULT,
+    EPPI_OMITTED,
+    EPPI_SYSTEM
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+using System.Runtime.CompilerServices;
+
+public enum E_PARSER_PARAMETER_TYPE
+{
+    EPPT_NOTHING = -1, // skip check. should be set -1
+    EPPT_STRING = 0,
+    EPPT_STRING_TRANSPARENT,
+    EPPT_NUMBER,
+    EPPT_NUMBER_PERCENT,
+    EPPT_NUMBER_SECOND,
+    EPPT_NUMBER_DECIBEL,
+    EPPT_NUMBER_PIX,
+    EPPT_NUMBER_HEX,
+    EPPT_NUMBER_HEX_INFER,
+    EPPT_NUMBER_FRAME,
+    EPPT_NUMBER_SYSTEM,
+    EPPT_STRING_SYSTEM
+}

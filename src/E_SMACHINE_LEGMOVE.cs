@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum E_SMACHINE_LEGMOVE
+{
+	LEFT,
+	RIGHT
+}

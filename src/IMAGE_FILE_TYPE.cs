@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public enum IMAGE_FILE_TYPE
+{
+	psd,
+	tiff,
+	jpg,
+	tga,
+	png,
+	gif,
+	bmp,
+	iff,
+	pict
+}

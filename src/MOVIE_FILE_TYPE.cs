@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public enum MOVIE_FILE_TYPE
+{
+	mov,
+	mpg,
+	mpeg,
+	mp4,
+	avi,
+	asf,
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+
+public struct SAutogesture
+{
+		public bool  status;
+		public string    type;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+using System.Collections;
+
+
+public struct SBlinkData
+{
+    public Hashtable bonename;
+}

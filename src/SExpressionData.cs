@@ -1,0 +1,7 @@
+using UnityEngine;
+
+
+public struct SExpressionData
+{
+    public Node[] bonename;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public struct SWait
+{
+	 public float endtime;
+	 public bool status;
+}
