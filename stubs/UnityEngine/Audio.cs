@@ -1,0 +1,88 @@
+// A plain stand-in of the Unity engine (UnityEngine.dll): sound. A clip "plays" in frame time.
+namespace UnityEngine
+{
+	public partial class AudioClip : Object
+	{
+		private float[] data;
+
+		public int samples { get; private set; }
+		public int channels { get; private set; }
+		public int frequency { get; private set; }
+
+		public float length
+		{
+			get { return frequency == 0 ? 0.0f : (float)samples / frequency; }
+		}
+
+		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream)
+		{
+			AudioClip clip = new AudioClip();
+			clip.name = name;
+			clip.samples = lengthSamples;
+			clip.channels = channels;
+			clip.frequency = frequency;
+			clip.data = new float[lengthSamples * channels];
+			return clip;
+		}
+
+		public bool SetData(float[] values, int offsetSamples)
+		{
+			System.Array.Copy(values, 0, data, offsetSamples * channels, System.Math.Min(values.Length, data.Length - offsetSamples * channels));
+			return true;
+		}
+
+		public bool GetData(float[] values, int offsetSamples)
+		{
+			System.Array.Copy(data, offsetSamples * channels, values, 0, System.Math.Min(values.Length, data.Length - offsetSamples * channels));
+			return true;
+		}
+	}
+
+	public partial class AudioSource : Behaviour
+	{
+		public float volume = 1.0f;
+		public bool loop;
+		private AudioClip playing;
+		private float position;
+		private float startTime = -1.0f;
+
+		public AudioClip clip { get; set; }
+
+		// the play position in seconds
+		public float time
+		{
+			get { return playing != clip ? 0.0f : (startTime >= 0.0f ? Mathf.Min(Time.time - startTime, clip.length) : position); }
+			set { position = value; if (startTime >= 0.0f) startTime = Time.time - value; }
+		}
+
+		public bool isPlaying
+		{
+			get { return startTime >= 0.0f && playing == clip && clip != null && Time.time - startTime < clip.length; }
+		}
+
+		// plays the clip from the start, or on from where Stop left the same clip
+		public void Play()
+		{
+			if (playing != clip) position = 0.0f;
+			if (clip != null && position >= clip.length) position = 0.0f;
+			playing = clip;
+			startTime = Time.time - position;
+		}
+
+		public void Stop()
+		{
+			position = time;
+			startTime = -1.0f;
+		}
+
+		public void Pause()
+		{
+			Stop();
+		}
+	}
+
+	public partial class AudioListener : Behaviour
+	{
+		public static float volume { get; set; } = 1.0f;
+	}
+}

@@ -1,0 +1,178 @@
+// A plain stand-in of the Unity engine (UnityEngine.dll): the Transform hierarchy.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum Space
+	{
+		World,
+		Self
+	}
+
+	public partial class Transform : Component, IEnumerable
+	{
+		public Vector3 localPosition = Vector3.zero;
+		public Quaternion localRotation = Quaternion.identity;
+		public Vector3 localScale = Vector3.one;
+		internal readonly List<Transform> children = new List<Transform>();
+		private Transform parentTransform;
+
+		public Transform parent
+		{
+			get { return parentTransform; }
+			set { SetParent(value, true); }
+		}
+
+		public void SetParent(Transform p, bool worldPositionStays = true)
+		{
+			Vector3 pos = position;
+			Quaternion rot = rotation;
+			if (parentTransform != null) parentTransform.children.Remove(this);
+			parentTransform = p;
+			if (p != null) p.children.Add(this);
+			if (worldPositionStays) {
+				position = pos;
+				rotation = rot;
+			}
+		}
+
+		public Transform root
+		{
+			get { return parentTransform == null ? this : parentTransform.root; }
+		}
+
+		public int childCount
+		{
+			get { return children.Count; }
+		}
+
+		public Transform GetChild(int index)
+		{
+			return children[index];
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			return children.ToArray().GetEnumerator();
+		}
+
+		// a child by name, or by a path of names "a/b"
+		public Transform Find(string n)
+		{
+			Transform t = this;
+			foreach (string part in n.Split('/')) {
+				Transform found = null;
+				foreach (Transform c in t.children) {
+					if (c.name == part) {
+						found = c;
+						break;
+					}
+				}
+				if (found == null) return null;
+				t = found;
+			}
+			return t;
+		}
+
+		public Vector3 position
+		{
+			get { return parentTransform == null ? localPosition : parentTransform.TransformPoint(localPosition); }
+			set { localPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
+		}
+
+		public Quaternion rotation
+		{
+			get { return parentTransform == null ? localRotation : parentTransform.rotation * localRotation; }
+			set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+		}
+
+		public Vector3 eulerAngles
+		{
+			get { return rotation.eulerAngles; }
+			set { rotation = Quaternion.Euler(value); }
+		}
+
+		public Vector3 localEulerAngles
+		{
+			get { return localRotation.eulerAngles; }
+			set { localRotation = Quaternion.Euler(value); }
+		}
+
+		public Vector3 lossyScale
+		{
+			get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }
+		}
+
+		public Vector3 forward
+		{
+			get { return rotation * Vector3.forward; }
+		}
+
+		public Vector3 right
+		{
+			get { return rotation * Vector3.right; }
+		}
+
+		public Vector3 up
+		{
+			get { return rotation * Vector3.up; }
+		}
+
+		public Vector3 TransformPoint(Vector3 p)
+		{
+			Vector3 v = localPosition + localRotation * Vector3.Scale(localScale, p);
+			return parentTransform == null ? v : parentTransform.TransformPoint(v);
+		}
+
+		public Vector3 InverseTransformPoint(Vector3 p)
+		{
+			Vector3 v = parentTransform == null ? p : parentTransform.InverseTransformPoint(p);
+			v = Quaternion.Inverse(localRotation) * (v - localPosition);
+			return new Vector3(v.x / localScale.x, v.y / localScale.y, v.z / localScale.z);
+		}
+
+		public Vector3 TransformDirection(Vector3 d)
+		{
+			return rotation * d;
+		}
+
+		public Vector3 InverseTransformDirection(Vector3 d)
+		{
+			return Quaternion.Inverse(rotation) * d;
+		}
+
+		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+		{
+			Vector3 d = worldPosition - position;
+			if (d.sqrMagnitude > 0.0f) rotation = Quaternion.LookRotation(d, worldUp);
+		}
+
+		public void LookAt(Vector3 worldPosition)
+		{
+			LookAt(worldPosition, Vector3.up);
+		}
+
+		public void LookAt(Transform target)
+		{
+			LookAt(target.position, Vector3.up);
+		}
+
+		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
+		{
+			Quaternion q = Quaternion.Euler(eulers);
+			if (relativeTo == Space.Self) localRotation = localRotation * q;
+			else rotation = q * rotation;
+		}
+
+		public void Rotate(float x, float y, float z)
+		{
+			Rotate(new Vector3(x, y, z));
+		}
+
+		public void Translate(Vector3 translation, Space relativeTo = Space.Self)
+		{
+			position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
+		}
+	}
+}
