@@ -6,5 +6,6 @@ public enum E_PARSER_PARAMETER_IS
     EPPI_SPECIFIED,
     EPPI_DEFAULT,
     EPPI_OMITTED,
-    EPPI_SYSTEM
+    EPPI_SYSTEM,
+    NUMBER // written as a number
 }

@@ -536,7 +536,7 @@ public float getTotaltime(int id, int from, int to) {
 			previd1 = toid - 1;
 			
 			mdat.node[0].mx=mc.m_pData[previd1].node[0].mx-ox;
-			mdat.node[0].my=mc.m_pData[previd1].node[0].my;
+			mdat.node[0].my=mc.m_pData[previd1].node[0].my-(ydiff ? oy : 0);
 			mdat.node[0].mz=mc.m_pData[previd1].node[0].mz-oz;
 			mdat.node[0].rx = mc.m_pData[previd1].node[0].rx;
 			mdat.node[0].ry = mc.m_pData[previd1].node[0].ry;

@@ -69,6 +69,9 @@ public class ZTvmlengine : MonoBehaviour
 		if (this.GetComponent<TDrawingDB>() == null) {
 			this.gameObject.AddComponent<TDrawingDB> ();
 		}
+		if (this.GetComponent<ZDrawing>() == null) {
+			this.gameObject.AddComponent<ZDrawing> ();
+		}
 		parser = this.GetComponent<ZParser>();
 		actordb = this.GetComponent<ZActorDB>();
 		narratordb = this.GetComponent<ZNarratorDB>();

@@ -308,7 +308,7 @@ public class bbsconv2ch : MonoBehaviour {
 			html = www.text;
 
 			//文字コード変更(UTFはUTF-8ではダメ。UTF_8でないといけない)
-			System.Text.Encoding src = System.Text.Encoding.GetEncoding("UTF_8");
+			System.Text.Encoding src = System.Text.Encoding.GetEncoding("UTF-8");
 			System.Text.Encoding dest = System.Text.Encoding.GetEncoding("Shift_JIS");
 
 			byte[] temp = src.GetBytes(html);

@@ -92,7 +92,7 @@ namespace DrawingHelper {
                     // 최대 Font Size로 만들었을 경우 영역보다 크면 \n을 tmpSourceText에 추가. Text의 Text에는 i번째 문자만 넣음.
                     } else {
                         tmpText = tmpText + "\n" + returnStr[ i ];
-                        DrawingText.GetComponent<GUIText>().text = null;
+                        DrawingText.GetComponent<GUIText>().text = returnStr[ i ].ToString();
                     }
                 }
                 // Text의 Text를 빈값 설정
@@ -115,7 +115,7 @@ namespace DrawingHelper {
                     // 최대 Font Size로 만들었을 경우 영역보다 크면 \n을 tmpSourceText에 추가. Text의 Text에는 i번째 문자만 넣음.
                     } else {
                         tmpText = tmpText + "\n" + returnStr[ i ];
-                        DrawingText.GetComponent<GUIText>().text = null;
+                        DrawingText.GetComponent<GUIText>().text = returnStr[ i ].ToString();
                     }
                 }
                 // Text의 Text를 tmpSourceText을 삽입

@@ -30,18 +30,11 @@ namespace UnityEngine
 			System.Array.Copy(values, 0, data, offsetSamples * channels, System.Math.Min(values.Length, data.Length - offsetSamples * channels));
 			return true;
 		}
-
-		public bool GetData(float[] values, int offsetSamples)
-		{
-			System.Array.Copy(data, offsetSamples * channels, values, 0, System.Math.Min(values.Length, data.Length - offsetSamples * channels));
-			return true;
-		}
 	}
 
 	public partial class AudioSource : Behaviour
 	{
 		public float volume = 1.0f;
-		public bool loop;
 		private AudioClip playing;
 		private float position;
 		private float startTime = -1.0f;
@@ -52,7 +45,6 @@ namespace UnityEngine
 		public float time
 		{
 			get { return playing != clip ? 0.0f : (startTime >= 0.0f ? Mathf.Min(Time.time - startTime, clip.length) : position); }
-			set { position = value; if (startTime >= 0.0f) startTime = Time.time - value; }
 		}
 
 		public bool isPlaying
@@ -63,21 +55,17 @@ namespace UnityEngine
 		// plays the clip from the start, or on from where Stop left the same clip
 		public void Play()
 		{
-			if (playing != clip) position = 0.0f;
+			if (playing != clip || isPlaying) position = 0.0f;
 			if (clip != null && position >= clip.length) position = 0.0f;
 			playing = clip;
 			startTime = Time.time - position;
 		}
 
+		// unlike Unity's, keeps the position: ZTts pauses with Stop and resumes with Play
 		public void Stop()
 		{
 			position = time;
 			startTime = -1.0f;
-		}
-
-		public void Pause()
-		{
-			Stop();
 		}
 	}
 

@@ -448,6 +448,25 @@ namespace UnityEngine
 		}
 	}
 
+	// a colour in bytes 0-255
+	public partial struct Color32
+	{
+		public byte r;
+		public byte g;
+		public byte b;
+		public byte a;
+
+		public Color32(byte r, byte g, byte b, byte a)
+		{
+			this.r = r;
+			this.g = g;
+			this.b = b;
+			this.a = a;
+		}
+
+		public static implicit operator Color(Color32 c) { return new Color(c.r / 255.0f, c.g / 255.0f, c.b / 255.0f, c.a / 255.0f); }
+	}
+
 	public partial struct Rect
 	{
 		public float x;

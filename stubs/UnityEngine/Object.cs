@@ -219,8 +219,8 @@ namespace UnityEngine
 		{
 			if (destroyed) return;
 			foreach (Transform child in transform) child.gameObject.OnDestroyObject();
-			foreach (Component c in components.ToArray()) c.OnDestroyObject();
 			if (transform.parent != null) transform.parent.children.Remove(transform);
+			foreach (Component c in components.ToArray()) c.OnDestroyObject();
 			destroyed = true;
 			PlayerLoop.objects.Remove(this);
 		}

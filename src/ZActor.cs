@@ -1,0 +1,698 @@
+using UnityEngine;
+
+// TVML character: its body, speech and motions
+public class ZActor : MonoBehaviour
+{
+	public ManMove manmove;
+
+	private const int NODE = (int)E_NODE.last + 1;
+	private const float RATE = 180.0f; // degrees a second at speed 1
+
+	// E_JOINT (TVML's joint names) to E_NODE
+	private static readonly int[] JOINTNODE = { 0, 10, 11, 12, 14, 15, 16, 0, 1, 3, 4, 5, 7, 8, 9, 18, 19, 20, 21, 22, 23 };
+
+	private ManData mandata;	// current pose: E_NODE order, degrees; the root (actor) in metres
+	private Node[] frame;		// this frame's pose: mandata with the motions laid on it
+	private Transform[] bone;
+	private Quaternion[] rest;	// rest rotations of the bones
+	private Vector3 lastpos;	// the root as last applied
+	private Vector3 lastrot;
+	private ZActorMocap mocapdb;
+
+	private ZTts tts { get { return GetComponent<ZTts> (); } }
+	private ZActorPose actorpose { get { return GetComponent<ZActorPose> (); } }
+	private Modelinfo info { get { return GetComponent<Modelinfo> (); } }
+
+	void Awake ()
+	{
+		mandata.node = new Node[NODE];
+		frame = new Node[NODE];
+		syncRoot ();
+	}
+
+	// bones by E_NODE; node 0 (hip) is the root, which moves the actor's transform
+	void Start ()
+	{
+		Modelinfo m = info;
+		string[] names = { m.bonename_hip, m.bonename_chest, m.bonename_lcollar, m.bonename_lshoulder, m.bonename_lelbow, m.bonename_lwrist,
+			m.bonename_rcollar, m.bonename_rshoulder, m.bonename_relbow, m.bonename_rwrist, m.bonename_lhip, m.bonename_lknee, m.bonename_lankle, null,
+			m.bonename_rhip, m.bonename_rknee, m.bonename_rankle, null, m.bonename_neck, m.bonename_head, m.bonename_jaw, m.bonename_leye, m.bonename_reye, null };
+		bone = new Transform[NODE];
+		rest = new Quaternion[NODE];
+		foreach (Transform t in GetComponentsInChildren<Transform> ()) {
+			int j = System.Array.IndexOf (names, t.name);
+			if (j > 0) {
+				bone[j] = t;
+				rest[j] = t.localRotation;
+			}
+		}
+	}
+
+	void Update ()
+	{
+		syncRoot ();
+		// motions that change the pose
+		updateTurn ();
+		updateSequencepose ();
+		updatePose ();
+		updateMocap ();
+		updateWalk ();
+		updateJump ();
+		// motions laid on it for this frame
+		System.Array.Copy (mandata.node, frame, NODE);
+		updateTalk ();
+		updateOpenmouth ();
+		updateBow ();
+		updateLook ();
+		updateTumble ();
+		updateGesture ();
+		updateSwing ();
+		updateShake ();
+		apply ();
+	}
+
+	// the frame to the bones (relative to their rest) and the root to the transform
+	private void apply ()
+	{
+		for (int j = 1; j < NODE; j++) {
+			if (bone[j] != null) {
+				bone[j].localRotation = rest[j] * Quaternion.Euler (frame[j].rx, frame[j].ry, frame[j].rz);
+			}
+		}
+		transform.localPosition = new Vector3 (frame[0].mx, frame[0].my, frame[0].mz);
+		transform.localEulerAngles = new Vector3 (frame[0].rx, frame[0].ry, frame[0].rz);
+		lastpos = transform.localPosition;
+		lastrot = transform.localEulerAngles;
+	}
+
+	// the root follows what moved the transform (the scene, MoveObject)
+	private void syncRoot ()
+	{
+		Vector3 p = transform.localPosition;
+		Vector3 r = transform.localEulerAngles;
+		if (p == lastpos && r == lastrot) {
+			return;
+		}
+		mandata.node[0].mx += p.x - lastpos.x;
+		mandata.node[0].my += p.y - lastpos.y;
+		mandata.node[0].mz += p.z - lastpos.z;
+		mandata.node[0].rx += Mathf.DeltaAngle (lastrot.x, r.x);
+		mandata.node[0].ry += Mathf.DeltaAngle (lastrot.y, r.y);
+		mandata.node[0].rz += Mathf.DeltaAngle (lastrot.z, r.z);
+		lastpos = p;
+		lastrot = r;
+	}
+
+	// lays a motion's angles on a node of this frame
+	private void lay (E_NODE n, float rx, float ry, float rz)
+	{
+		frame[(int)n].rx += rx;
+		frame[(int)n].ry += ry;
+		frame[(int)n].rz += rz;
+	}
+
+	// degrees to move this frame at speed (0: at once)
+	private float angleStep (float speed)
+	{
+		return (speed > 0.0f) ? speed * RATE * Time.deltaTime : 360.0f;
+	}
+
+	// talk
+	public void Talk (string text, float adjspeed)
+	{
+		manmove.talk.text = text;
+		tts.Speak (text, adjspeed);
+	}
+
+	public void Setvoice (string voicetype, float speed, float level, float lpf)
+	{
+		tts.SetVoice (voicetype, speed, level, lpf);
+	}
+
+	public void pauseTTS ()
+	{
+		tts.Pause ();
+	}
+
+	public void resumeTTS ()
+	{
+		tts.Resume ();
+	}
+
+	public void stopTTS ()
+	{
+		tts.Stop ();
+	}
+
+	// lip sync: the jaw opens (lipsync_jaw in radians) and the head nods (degrees)
+	private void updateTalk ()
+	{
+		Modelinfo m = info;
+		manmove.talk.lipsync = tts.GetLipsync ();
+		manmove.talk.jaw = 0.0f;
+		if (m.lipsync_jaw_move) {
+			manmove.talk.jaw = manmove.talk.lipsync * m.lipsync_jaw;
+			if (Mathf.Abs (manmove.talk.jaw) > Mathf.Abs (m.lipsync_jaw_limit)) {
+				manmove.talk.jaw = m.lipsync_jaw_limit;
+			}
+			manmove.talk.jaw *= Mathf.Rad2Deg;
+		}
+		manmove.talk.head = Mathf.Clamp (manmove.talk.lipsync * m.lipsync_head, -m.lipsync_head_limit, m.lipsync_head_limit);
+		lay (E_NODE.jaw, manmove.talk.jaw, 0.0f, 0.0f);
+		lay (E_NODE.head, manmove.talk.head, 0.0f, 0.0f);
+	}
+
+	// placing
+	public void Position (float x, float y, float z, float rx, float ry, float rz, float scale, string posture)
+	{
+		mandata.node[0].mx = x;
+		mandata.node[0].my = y;
+		mandata.node[0].mz = z;
+		mandata.node[0].rx = rx;
+		mandata.node[0].ry = ry;
+		mandata.node[0].rz = rz;
+		transform.localScale = Vector3.one * scale;
+		int id = actorpose.getPoseID (posture);
+		if (id >= 0) {
+			actorpose.storePose (id, mandata);
+			actorpose.Move (id, ref mandata, 1.0f);
+		}
+	}
+
+	public void Visible (bool sw)
+	{
+		foreach (Renderer r in GetComponentsInChildren<Renderer> ()) {
+			r.enabled = sw;
+		}
+	}
+
+	// turn to heading d, the shorter way unless type is left or right
+	public void Turn (float d, float speed, string type, string mode)
+	{
+		float delta = Mathf.DeltaAngle (mandata.node[0].ry, d);
+		if (type == "right") {
+			delta = Mathf.Repeat (d - mandata.node[0].ry, 360.0f);
+		} else if (type == "left") {
+			delta = -Mathf.Repeat (mandata.node[0].ry - d, 360.0f);
+		}
+		manmove.turn.d = d;
+		manmove.turn.dabs = delta;
+		manmove.turn.speed = speed;
+		manmove.turn.type = type;
+		manmove.turn.mode = mode;
+		manmove.turn.status = true;
+	}
+
+	private void updateTurn ()
+	{
+		if (!manmove.turn.status) {
+			return;
+		}
+		float a = Mathf.MoveTowards (0.0f, manmove.turn.dabs, angleStep (manmove.turn.speed));
+		mandata.node[0].ry += a;
+		manmove.turn.dabs -= a;
+		if (manmove.turn.dabs == 0.0f) {
+			mandata.node[0].ry = manmove.turn.d;
+			manmove.turn.status = false;
+		}
+	}
+
+	// bow: chest and head bend forward by level and come back up (one bow a second at speed 1)
+	public void Bow (float speed, float level, string type)
+	{
+		manmove.bow.speed = speed;
+		manmove.bow.level = level;
+		manmove.bow.type = type;
+		manmove.bow.ff = 0.0f;
+		manmove.bow.status = true;
+	}
+
+	private void updateBow ()
+	{
+		if (!manmove.bow.status) {
+			return;
+		}
+		manmove.bow.kk = (manmove.bow.speed > 0.0f) ? manmove.bow.speed * Time.deltaTime : 1.0f;
+		manmove.bow.ff = Mathf.Min (manmove.bow.ff + manmove.bow.kk, 1.0f);
+		manmove.bow.status = manmove.bow.ff < 1.0f;
+		float s = manmove.bow.level * Mathf.Sin (Mathf.PI * manmove.bow.ff);
+		manmove.bow.chest.rx = s;
+		manmove.bow.head.rx = s * 0.5f;
+		lay (E_NODE.chest, manmove.bow.chest.rx, 0.0f, 0.0f);
+		lay (E_NODE.head, manmove.bow.head.rx, 0.0f, 0.0f);
+	}
+
+	// look at an object (its head if it is an actor); keeps following it while track is on
+	public void Look (GameObject target, SLook looking)
+	{
+		looking.target = target;
+		looking.wait = manmove.look.wait;
+		looking.firsttime = true;
+		looking.status = true;
+		manmove.look = looking;
+		manmove.gaze.status = false;
+	}
+
+	public void Gaze (float rx, float ry, float rz)
+	{
+		Gaze (rx, ry, rz, manmove.gaze);
+	}
+
+	public void Gaze (float rx, float ry, float rz, SGaze gazing)
+	{
+		gazing.rx = rx;
+		gazing.ry = ry;
+		gazing.rz = rz;
+		gazing.wait = manmove.gaze.wait;
+		gazing.status = true;
+		manmove.gaze = gazing;
+		manmove.look.status = false;
+	}
+
+	// look and gaze: the head takes most of the angle, the eyes the rest
+	private void updateLook ()
+	{
+		Vector3 to = new Vector3 (manmove.gaze.rx, manmove.gaze.ry, manmove.gaze.rz);
+		float speed = manmove.gaze.speed;
+		if (manmove.look.status) {
+			Transform t = manmove.look.target.transform;
+			ZActor other = t.GetComponent<ZActor> ();
+			if (other != null && other.bone != null && other.bone[(int)E_NODE.head] != null) {
+				t = other.bone[(int)E_NODE.head];
+			}
+			Transform from = (bone[(int)E_NODE.head] != null) ? bone[(int)E_NODE.head] : transform;
+			Vector3 d = transform.InverseTransformDirection (t.position - from.position);
+			to = new Vector3 (-Mathf.Atan2 (d.y, new Vector2 (d.x, d.z).magnitude), Mathf.Atan2 (d.x, d.z), 0.0f) * Mathf.Rad2Deg;
+			speed = manmove.look.speed;
+		}
+		if (manmove.look.status || manmove.gaze.status) {
+			float step = angleStep (speed);
+			manmove.watch.rx = Mathf.MoveTowards (manmove.watch.rx, to.x, step);
+			manmove.watch.ry = Mathf.MoveTowards (manmove.watch.ry, to.y, step);
+			manmove.watch.rz = Mathf.MoveTowards (manmove.watch.rz, to.z, step);
+			if (new Vector3 (manmove.watch.rx, manmove.watch.ry, manmove.watch.rz) == to) {
+				manmove.look.firsttime = false;
+				manmove.look.status &= manmove.look.track;
+				manmove.gaze.status = false;
+			}
+		}
+		lay (E_NODE.head, manmove.watch.rx * 0.8f, manmove.watch.ry * 0.8f, manmove.watch.rz * 0.8f);
+		lay (E_NODE.leye, manmove.watch.rx * 0.2f, manmove.watch.ry * 0.2f, 0.0f);
+		lay (E_NODE.reye, manmove.watch.rx * 0.2f, manmove.watch.ry * 0.2f, 0.0f);
+	}
+
+	// open the jaw by degree (openmouth_degree radians at degree 1), close it at off
+	public void Openmouth (bool sw, float degree, float speed)
+	{
+		manmove.openmouth.degree = sw ? -degree * info.openmouth_degree * Mathf.Rad2Deg : 0.0f;
+		manmove.openmouth.speed = speed;
+		manmove.openmouth.status = true;
+	}
+
+	private void updateOpenmouth ()
+	{
+		if (manmove.openmouth.status) {
+			manmove.openmouth.jaw = Mathf.MoveTowards (manmove.openmouth.jaw, manmove.openmouth.degree, angleStep (manmove.openmouth.speed));
+			manmove.openmouth.status = manmove.openmouth.jaw != manmove.openmouth.degree;
+		}
+		lay (E_NODE.jaw, manmove.openmouth.jaw, 0.0f, 0.0f);
+	}
+
+	// poses through ZActorPose; speed as its Move (servo), MoveUniform and MoveGravity take it
+	public void Pose (string posture, float speed, string type)
+	{
+		int id = actorpose.getPoseID (posture);
+		if (id < 0) {
+			return;
+		}
+		manmove.pose.posetype = posture;
+		manmove.sequencepose.status = false;
+		playPose (id, speed, type);
+	}
+
+	public void Definepose (string posture, string joint, float rx, float ry, float rz, float mx, float my, float mz, int rxkind, int rykind, int rzkind, int mxkind, int mykind, int mzkind, bool r)
+	{
+		ZActorPose p = actorpose;
+		int id = p.getPoseID (posture);
+		if (id < 0) {
+			id = p.makePoseID (posture);
+		}
+		p.addData (id, joint, rx, ry, rz, mx, my, mz, rxkind, rykind, rzkind, mxkind, mykind, mzkind, mandata, r);
+	}
+
+	// speed scales the speeds of its poses
+	public void Sequencepose (string seqposture, float speed)
+	{
+		int id = actorpose.getSequenceposeID (seqposture);
+		if (id < 0) {
+			return;
+		}
+		manmove.sequencepose.sequenceposeid = id;
+		manmove.sequencepose.speed = speed;
+		manmove.sequencepose.num = 0;
+		manmove.sequencepose.status = true;
+		manmove.pose.status = false;
+	}
+
+	public void Definesequencepose (string seqposture, string posture, float speed, string type)
+	{
+		ZActorPose p = actorpose;
+		int pid = p.getPoseID (posture);
+		if (pid < 0) {
+			return;
+		}
+		int id = p.getSequenceposeID (seqposture);
+		if (id < 0) {
+			id = p.makeSequenceposeID (seqposture);
+		}
+		p.addSequenceposeData (id, pid, speed, type);
+	}
+
+	private void playPose (int id, float speed, string type)
+	{
+		manmove.pose.poseid = id;
+		manmove.pose.speed = speed;
+		manmove.pose.type = type;
+		manmove.pose.status = true;
+		actorpose.storePose (id, mandata);
+		if (type == "uniform") {
+			actorpose.initMoveUniform (id, mandata, speed);
+		} else if (type == "gravity") {
+			actorpose.initMoveGravity (id, mandata, speed);
+		}
+	}
+
+	private void updatePose ()
+	{
+		if (!manmove.pose.status) {
+			return;
+		}
+		int id = manmove.pose.poseid;
+		float speed = manmove.pose.speed;
+		if (manmove.pose.type == "uniform") {
+			manmove.pose.status = actorpose.MoveUniform (id, ref mandata, speed);
+		} else if (manmove.pose.type == "gravity") {
+			manmove.pose.status = actorpose.MoveGravity (id, ref mandata, speed);
+		} else {
+			manmove.pose.status = actorpose.Move (id, ref mandata, (speed > 0.0f) ? speed : 1.0f);
+		}
+	}
+
+	// the next pose of the sequence when the last one is reached
+	private void updateSequencepose ()
+	{
+		if (!manmove.sequencepose.status || manmove.pose.status) {
+			return;
+		}
+		ZActorPose p = actorpose;
+		int id = manmove.sequencepose.sequenceposeid;
+		int n = manmove.sequencepose.num++;
+		if (n >= p.getNumberofdataFromSequencepose (id)) {
+			manmove.sequencepose.status = false;
+			return;
+		}
+		playPose (p.getPoseidFromSequencepose (id, n), p.getPosespeedFromSequencepose (id, n) * manmove.sequencepose.speed, p.getPosetypeFromSequencepose (id, n));
+	}
+
+	// motion capture: jointignored names TVML joints (E_JOINT)
+	public void Mocap (ZActorMocap mocapdb, string motion, float preresettime, float resettime, string stopmode, float yscale, float xzscale, float speed, int repeat, int from, int to, bool ydiff, string jointignored)
+	{
+		int id = mocapdb.getMocapID (motion);
+		if (id < 0) {
+			return;
+		}
+		this.mocapdb = mocapdb;
+		int count = mocapdb.getFrameCount (id);
+		manmove.mocap.id = id;
+		manmove.mocap.yscale = yscale;
+		manmove.mocap.xzscale = xzscale;
+		manmove.mocap.speed = speed;
+		manmove.mocap.repeat = repeat;
+		manmove.mocap.from = Mathf.Clamp (from, 0, count - 1);
+		manmove.mocap.to = (to < 0 || to > count) ? count : to;
+		manmove.mocap.ydiff = ydiff;
+		manmove.mocap.mdat.node = new Node[NODE];
+		manmove.mocap.jointignored = new bool[NODE];
+		foreach (string s in jointignored.Split (' ', ',', '+')) {
+			if (System.Enum.IsDefined (typeof (E_JOINT), s)) {
+				manmove.mocap.jointignored[JOINTNODE[(int)System.Enum.Parse (typeof (E_JOINT), s)]] = true;
+			}
+		}
+		manmove.mocap.status = true;
+		startMocap ();
+	}
+
+	// the motion starts from where the actor stands
+	private void startMocap ()
+	{
+		manmove.mocap.t = 0.0f;
+		manmove.mocap.prehx = mandata.node[0].mx;
+		manmove.mocap.prehy = mandata.node[0].my;
+		manmove.mocap.prehz = mandata.node[0].mz;
+		manmove.mocap.rystart = mandata.node[0].ry;
+		mocapdb.getMotiondata (manmove.mocap.id, ref manmove.mocap.mdat, 0.0f, manmove.mocap.from, manmove.mocap.to, manmove.mocap.ydiff);
+		manmove.mocap.ry0 = manmove.mocap.mdat.node[0].ry;
+	}
+
+	// the root's motion is in hip heights (initpose_hiplevel)
+	private void updateMocap ()
+	{
+		if (!manmove.mocap.status) {
+			return;
+		}
+		manmove.mocap.t += Time.deltaTime * manmove.mocap.speed;
+		int more = mocapdb.getMotiondata (manmove.mocap.id, ref manmove.mocap.mdat, manmove.mocap.t, manmove.mocap.from, manmove.mocap.to, manmove.mocap.ydiff);
+		Node[] d = manmove.mocap.mdat.node;
+		bool[] ignored = manmove.mocap.jointignored;
+		for (int j = 1; j < NODE; j++) {
+			if (!ignored[j]) {
+				mandata.node[j].rx = d[j].rx;
+				mandata.node[j].ry = d[j].ry;
+				mandata.node[j].rz = d[j].rz;
+			}
+		}
+		if (!ignored[0]) {
+			float h = info.initpose_hiplevel;
+			float dy = manmove.mocap.rystart - manmove.mocap.ry0;
+			Vector3 v = Quaternion.Euler (0.0f, dy, 0.0f) * new Vector3 (d[0].mx, 0.0f, d[0].mz) * (h * manmove.mocap.xzscale);
+			mandata.node[0].mx = manmove.mocap.prehx + v.x;
+			mandata.node[0].my = manmove.mocap.prehy + (d[0].my * manmove.mocap.yscale - (manmove.mocap.ydiff ? 0.0f : 1.0f)) * h;
+			mandata.node[0].mz = manmove.mocap.prehz + v.z;
+			mandata.node[0].rx = d[0].rx;
+			mandata.node[0].ry = d[0].ry + dy;
+			mandata.node[0].rz = d[0].rz;
+		}
+		if (more == 0) {
+			if (--manmove.mocap.repeat > 0) {
+				startMocap ();
+			} else {
+				manmove.mocap.status = false;
+			}
+		}
+	}
+
+	// locomotion
+	public void Walk (int step, float speed, float stride, float raise, float updown, float bodyswing, float armswing, float headswing, float waistlevel, bool s, bool r, bool ud, bool bs, bool as_a, bool hs, bool ws)
+	{
+	}
+
+	public void Walk (float x, float z, float speed, float stride, float raise, float updown, float bodyswing, float armswing, float headswing, float waistlevel, bool s, bool r, bool ud, bool bs, bool as_a, bool hs, bool ws)
+	{
+	}
+
+	public void Step (float x, float y, float z, float speed, float raise, string type, float updown, float bodyswing, float armswing, float headswing, float waistlevel, bool r, bool ud, bool bs, bool as_a, bool hs, bool ws)
+	{
+	}
+
+	public void Stop ()
+	{
+	}
+
+	public void Sit (float speed, float hiplevel, float hipposition, bool hl, bool hp)
+	{
+	}
+
+	public void Stand (float speed)
+	{
+	}
+
+	public void Jump (float x, float y, float z, float d, float height, float speed, float spin, string mode)
+	{
+	}
+
+	public void Tumble (float rx, float rz, float speed)
+	{
+	}
+
+	private void updateWalk ()
+	{
+	}
+
+	private void updateJump ()
+	{
+	}
+
+	private void updateTumble ()
+	{
+	}
+
+	// gestures
+	public void Gesture (bool sw, string type, float speed, float degree)
+	{
+	}
+
+	public void Autogesture (bool sw, string type)
+	{
+	}
+
+	public void Swing (bool sw, float speed, float degree, string type)
+	{
+	}
+
+	public void Shake (bool sw, float degree)
+	{
+	}
+
+	private void updateGesture ()
+	{
+	}
+
+	private void updateSwing ()
+	{
+	}
+
+	private void updateShake ()
+	{
+	}
+
+	// queries
+	public bool IsTalk ()
+	{
+		return tts.IsSpeak ();
+	}
+
+	public bool IsWalk ()
+	{
+		return manmove.walk.status;
+	}
+
+	public bool IsStep ()
+	{
+		return manmove.step.status;
+	}
+
+	public bool IsStop ()
+	{
+		return manmove.stop.status;
+	}
+
+	public bool IsSit ()
+	{
+		return manmove.sit.status;
+	}
+
+	public bool IsStand ()
+	{
+		return manmove.stand.status;
+	}
+
+	public bool IsTurn ()
+	{
+		return manmove.turn.status;
+	}
+
+	public bool IsBow ()
+	{
+		return manmove.bow.status;
+	}
+
+	public bool IsLook ()
+	{
+		return manmove.look.status && manmove.look.firsttime;
+	}
+
+	public bool IsGaze ()
+	{
+		return manmove.gaze.status;
+	}
+
+	public bool IsJump ()
+	{
+		return manmove.jump.status;
+	}
+
+	public bool IsOpenmouth ()
+	{
+		return manmove.openmouth.status;
+	}
+
+	public bool IsPose ()
+	{
+		return manmove.pose.status;
+	}
+
+	public bool IsSequencepose ()
+	{
+		return manmove.sequencepose.status;
+	}
+
+	public bool IsMocap ()
+	{
+		return manmove.mocap.status;
+	}
+
+	// the rest pose where it stands, speech stopped
+	public void reset ()
+	{
+		stopTTS ();
+		Node root = mandata.node[0];
+		mandata.node = new Node[NODE];
+		mandata.node[0] = root;
+		manmove = new ManMove ();
+	}
+
+	// every command stopped
+	public void clearStatus ()
+	{
+		manmove.gesture.status = false;
+		manmove.autogesture.status = false;
+		manmove.gaze.status = false;
+		manmove.look.status = false;
+		manmove.shake.status = false;
+		manmove.swing.status = false;
+		manmove.tumble.status = false;
+		manmove.openmouth.status = false;
+		manmove.turn.status = false;
+		manmove.bow.status = false;
+		manmove.walk.status = false;
+		manmove.step.status = false;
+		manmove.stop.status = false;
+		manmove.sit.status = false;
+		manmove.stand.status = false;
+		manmove.jump.status = false;
+		manmove.pose.status = false;
+		manmove.sequencepose.status = false;
+		manmove.mocap.status = false;
+	}
+
+	// every wait dropped
+	public void clearWaiting ()
+	{
+		manmove.talk.wait = false;
+		manmove.walk.wait = false;
+		manmove.step.wait = false;
+		manmove.stop.wait = false;
+		manmove.sit.wait = false;
+		manmove.stand.wait = false;
+		manmove.turn.wait = false;
+		manmove.bow.wait = false;
+		manmove.look.wait = false;
+		manmove.gaze.wait = false;
+		manmove.jump.wait = false;
+		manmove.openmouth.wait = false;
+		manmove.tumble.wait = false;
+		manmove.pose.wait = false;
+		manmove.sequencepose.wait = false;
+		manmove.mocap.wait = false;
+	}
+}
