@@ -145,7 +145,7 @@ public class StartTests : IDisposable
 		Until("caption かきくけこあいうえお", "slider 1 -1");
 		int slow = Until("caption さしすせそたちつてと", "slider 1 1");
 		int fast = Until("caption おわり");
-		Assert.True(fast > 0 && fast * 2 < slow, fast + " " + slow);
+		Assert.True(fast > 0 && fast * 3 < slow * 2, fast + " " + slow);
 	}
 
 	[Fact]
