@@ -129,13 +129,16 @@ public class ZActor : MonoBehaviour
 		tts.SetVoice (voicetype, speed, level, lpf);
 	}
 
+	// ZTts is not updated while paused: it would take the stopped source for the speech's end
 	public void pauseTTS ()
 	{
+		tts.enabled = false;
 		tts.Pause ();
 	}
 
 	public void resumeTTS ()
 	{
+		tts.enabled = true;
 		tts.Resume ();
 	}
 
@@ -491,78 +494,325 @@ public class ZActor : MonoBehaviour
 		}
 	}
 
-	// locomotion
+	// locomotion: walk turns toward (x, z), then walks there
 	public void Walk (int step, float speed, float stride, float raise, float updown, float bodyswing, float armswing, float headswing, float waistlevel, bool s, bool r, bool ud, bool bs, bool as_a, bool hs, bool ws)
 	{
+		Vector3 v = Quaternion.Euler (0.0f, mandata.node[0].ry, 0.0f) * Vector3.forward * (step * (s ? info.walk_stride : stride));
+		Walk (mandata.node[0].mx + v.x, mandata.node[0].mz + v.z, speed, stride, raise, updown, bodyswing, armswing, headswing, waistlevel, s, r, ud, bs, as_a, hs, ws);
 	}
 
 	public void Walk (float x, float z, float speed, float stride, float raise, float updown, float bodyswing, float armswing, float headswing, float waistlevel, bool s, bool r, bool ud, bool bs, bool as_a, bool hs, bool ws)
 	{
+		Vector3 v = new Vector3 (x - mandata.node[0].mx, 0.0f, z - mandata.node[0].mz);
+		Turn (Mathf.Atan2 (v.x, v.z) * Mathf.Rad2Deg, speed, string.Empty, string.Empty);
+		steps (v, s ? info.walk_stride : stride, E_SMACHINE_LEGMOVE.LEFT, speed, raise, updown, bodyswing, armswing, headswing, waistlevel, r, ud, ws);
+		manmove.walk.status = true;
 	}
 
+	// by (x, z) in its own frame without turning; the leg of type leads, else the one on the side it goes
 	public void Step (float x, float y, float z, float speed, float raise, string type, float updown, float bodyswing, float armswing, float headswing, float waistlevel, bool r, bool ud, bool bs, bool as_a, bool hs, bool ws)
 	{
+		Vector3 v = Quaternion.Euler (0.0f, mandata.node[0].ry, 0.0f) * new Vector3 (x, 0.0f, z);
+		E_SMACHINE_LEGMOVE lead = (type == "right" || type != "left" && x > 0.0f) ? E_SMACHINE_LEGMOVE.RIGHT : E_SMACHINE_LEGMOVE.LEFT;
+		steps (v, info.walk_stride, lead, speed, raise, updown, bodyswing, armswing, headswing, waistlevel, r, ud, ws);
+		manmove.step.status = true;
 	}
 
+	// walk and step go by v (world) in steps of about stride: a half step first, then whole ones, and a half step bringing the feet together
+	private void steps (Vector3 v, float stride, E_SMACHINE_LEGMOVE lead, float speed, float raise, float updown, float bodyswing, float armswing, float headswing, float waistlevel, bool r, bool ud, bool ws)
+	{
+		Modelinfo m = info;
+		int n = Mathf.Max (1, Mathf.RoundToInt (v.magnitude / stride));
+		SMachine sm = manmove.smachine;
+		sm.state = E_SMACHINE_STATE.STARTWALKING;
+		sm.legmove = lead;
+		sm.numstep = n - 1;
+		sm.t = 0.0f;
+		sm.xstep = v.x / n;
+		sm.zstep = v.z / n;
+		sm.prehx = mandata.node[0].mx;
+		sm.prehz = mandata.node[0].mz;
+		sm.preglevel = mandata.node[0].my;
+		sm.speed = speed;
+		sm.raise = r ? m.walk_raise : raise;
+		sm.updown = ud ? m.walk_updown : updown;
+		sm.bodyswing = bodyswing;
+		sm.armswing = armswing;
+		sm.headswing = headswing;
+		sm.waistlevel = ws ? m.walk_waistlevel : waistlevel;
+		manmove.smachine = sm;
+	}
+
+	// a walk stops at its next step, feet together
 	public void Stop ()
 	{
+		manmove.stop.status = manmove.walk.status || manmove.step.status;
 	}
 
+	// the hips down to hiplevel and shifted by hipposition, the feet staying
 	public void Sit (float speed, float hiplevel, float hipposition, bool hl, bool hp)
 	{
+		if (manmove.smachine.state != E_SMACHINE_STATE.SITTING) {
+			manmove.smachine.state = E_SMACHINE_STATE.SITTING;
+			manmove.smachine.t = 0.0f;
+			manmove.smachine.prehx = mandata.node[0].mx;
+			manmove.smachine.prehz = mandata.node[0].mz;
+			manmove.smachine.preglevel = mandata.node[0].my;
+		}
+		manmove.sit.speed = speed;
+		manmove.sit.hiplevel = hl ? info.sit_hiplevel : hiplevel;
+		manmove.sit.hipposition = hp ? info.sit_hipposition : hipposition;
+		manmove.sit.status = true;
+		manmove.stand.status = false;
 	}
 
 	public void Stand (float speed)
 	{
+		manmove.stand.speed = speed;
+		manmove.stand.status = manmove.smachine.state == E_SMACHINE_STATE.SITTING;
+		manmove.sit.status = false;
 	}
 
+	// to (x, y, z) on a parabola height high, ending at heading d after spin turns, in 1 s at speed 1;
+	// mode dxz: x and z are from where it stands, dy: y is
 	public void Jump (float x, float y, float z, float d, float height, float speed, float spin, string mode)
 	{
+		Node root = mandata.node[0];
+		manmove.jump.fromx = root.mx;
+		manmove.jump.fromy = root.my;
+		manmove.jump.fromz = root.mz;
+		manmove.jump.fromd = root.ry;
+		manmove.jump.x = (mode == "dxz") ? root.mx + x : x;
+		manmove.jump.y = (mode == "dy") ? root.my + y : y;
+		manmove.jump.z = (mode == "dxz") ? root.mz + z : z;
+		manmove.jump.d = d;
+		manmove.jump.height = height;
+		manmove.jump.speed = speed;
+		manmove.jump.spin = spin;
+		manmove.jump.status = true;
+		manmove.smachine.state = E_SMACHINE_STATE.JUMPING;
+		manmove.smachine.t = 0.0f;
 	}
 
+	// the whole body tilts about the feet
 	public void Tumble (float rx, float rz, float speed)
 	{
+		manmove.tumble.rx = rx;
+		manmove.tumble.rz = rz;
+		manmove.tumble.speed = speed;
+		manmove.tumble.status = true;
 	}
 
+	// sitting and standing (t: how far seated), then the steps of walk and step (t: through the step)
 	private void updateWalk ()
 	{
+		Modelinfo m = info;
+		SMachine sm = manmove.smachine;
+		Node root = mandata.node[0];
+		if (manmove.sit.status || manmove.stand.status) {
+			float speed = manmove.sit.status ? manmove.sit.speed : manmove.stand.speed;
+			sm.t = Mathf.MoveTowards (sm.t, manmove.sit.status ? 1.0f : 0.0f, (speed > 0.0f) ? speed * Time.deltaTime : 1.0f);
+			float h = sm.t * (manmove.sit.hiplevel - m.initpose_hiplevel);
+			float p = sm.t * manmove.sit.hipposition;
+			Vector3 shift = Quaternion.Euler (0.0f, root.ry, 0.0f) * Vector3.forward * p;
+			root.mx = sm.prehx + shift.x;
+			root.my = sm.preglevel + h;
+			root.mz = sm.prehz + shift.z;
+			leg (E_NODE.lhip, 0.0f, 0.0f, -p, h);
+			leg (E_NODE.rhip, 0.0f, 0.0f, -p, h);
+			manmove.sit.status &= sm.t < 1.0f;
+			manmove.stand.status &= sm.t > 0.0f;
+			sm.state = (sm.t > 0.0f) ? E_SMACHINE_STATE.SITTING : E_SMACHINE_STATE.IDLING;
+		} else if ((manmove.walk.status || manmove.step.status) && !manmove.turn.status) {
+			// a step in 0.5 s at speed 1; the hips go half a step in the first and last ones
+			sm.t = Mathf.Min (sm.t + sm.speed * 2.0f * Time.deltaTime, 1.0f);
+			bool first = sm.state == E_SMACHINE_STATE.STARTWALKING;
+			float f = (sm.state == E_SMACHINE_STATE.WALKING) ? 1.0f : 0.5f;
+			float up = Mathf.Sin (Mathf.PI * sm.t);
+			float h = (sm.waistlevel - m.walk_waistlevel) * ((f == 1.0f) ? 1.0f : (first ? sm.t : 1.0f - sm.t)) + sm.updown * up;
+			root.mx = sm.prehx + sm.xstep * f * sm.t;
+			root.my = sm.preglevel + h;
+			root.mz = sm.prehz + sm.zstep * f * sm.t;
+			// the standing foot q steps ahead of the hips, the swinging one as far behind
+			float q = (first ? 0.0f : 0.5f) - f * sm.t;
+			Vector3 o = Quaternion.Euler (0.0f, -root.ry, 0.0f) * new Vector3 (sm.xstep, 0.0f, sm.zstep) * q;
+			bool left = sm.legmove == E_SMACHINE_LEGMOVE.LEFT;
+			leg (left ? E_NODE.lhip : E_NODE.rhip, -o.x, sm.raise * up, -o.z, h);
+			leg (left ? E_NODE.rhip : E_NODE.lhip, o.x, 0.0f, o.z, h);
+			// the left foot ahead (1) or behind (-1): the arms and body swing against it, the head back
+			float a = left ? -2.0f * q : 2.0f * q;
+			sway (E_NODE.chest, ref sm.chest, -sm.bodyswing * a);
+			sway (E_NODE.lshoulder, ref sm.lshoulder, -sm.armswing * a);
+			sway (E_NODE.rshoulder, ref sm.rshoulder, -sm.armswing * a);
+			sway (E_NODE.head, ref sm.head, sm.headswing * a);
+			if (sm.t == 1.0f) {
+				sm.prehx += sm.xstep * f;
+				sm.prehz += sm.zstep * f;
+				sm.t = 0.0f;
+				sm.legmove = left ? E_SMACHINE_LEGMOVE.RIGHT : E_SMACHINE_LEGMOVE.LEFT;
+				if (sm.state == E_SMACHINE_STATE.STOPWALKING) {
+					sm.state = E_SMACHINE_STATE.IDLING;
+					manmove.walk.status = manmove.step.status = manmove.stop.status = false;
+				} else {
+					sm.state = (sm.numstep-- > 0 && !manmove.stop.status) ? E_SMACHINE_STATE.WALKING : E_SMACHINE_STATE.STOPWALKING;
+				}
+			}
+		}
+		manmove.smachine = sm;
+		mandata.node[0] = root;
+	}
+
+	// the angles of a leg (its hip node, knee, ankle) that put the ankle at (x, z) from the hip joint and y up,
+	// the hips h above standing; the foot stays flat
+	private void leg (E_NODE hip, float x, float y, float z, float h)
+	{
+		float a = info.length_legUpper;
+		float b = info.length_legLower;
+		float v = a + b + h - y;
+		float roll = Mathf.Atan2 (x, v);
+		v = Mathf.Sqrt (v * v + x * x);
+		float d = Mathf.Min (Mathf.Sqrt (v * v + z * z), a + b);
+		float knee = Mathf.PI - Mathf.Acos (Mathf.Clamp ((a * a + b * b - d * d) / (2.0f * a * b), -1.0f, 1.0f));
+		float thigh = Mathf.Atan2 (z, v) + Mathf.Acos (Mathf.Clamp ((a * a + d * d - b * b) / (2.0f * a * d), -1.0f, 1.0f));
+		int i = (int)hip;
+		mandata.node[i].rx = -thigh * Mathf.Rad2Deg;
+		mandata.node[i].rz = roll * Mathf.Rad2Deg;
+		mandata.node[i + 1].rx = knee * Mathf.Rad2Deg;
+		mandata.node[i + 2].rx = (thigh - knee) * Mathf.Rad2Deg;
+		mandata.node[i + 2].rz = -roll * Mathf.Rad2Deg;
+	}
+
+	// the walk's turn of a node: last holds it, so the pose keeps what else set
+	private void sway (E_NODE n, ref Node last, float ry)
+	{
+		mandata.node[(int)n].ry += ry - last.ry;
+		last.ry = ry;
 	}
 
 	private void updateJump ()
 	{
+		if (!manmove.jump.status) {
+			return;
+		}
+		SJump j = manmove.jump;
+		float u = Mathf.Min (manmove.smachine.t + ((j.speed > 0.0f) ? j.speed * Time.deltaTime : 1.0f), 1.0f);
+		mandata.node[0].mx = Mathf.Lerp (j.fromx, j.x, u);
+		mandata.node[0].my = Mathf.Lerp (j.fromy, j.y, u) + 4.0f * j.height * u * (1.0f - u);
+		mandata.node[0].mz = Mathf.Lerp (j.fromz, j.z, u);
+		mandata.node[0].ry = j.fromd + (Mathf.DeltaAngle (j.fromd, j.d) + 360.0f * j.spin) * u;
+		manmove.smachine.t = (u < 1.0f) ? u : 0.0f;
+		manmove.jump.status = u < 1.0f;
+		if (u == 1.0f) {
+			manmove.smachine.state = E_SMACHINE_STATE.IDLING;
+		}
 	}
 
 	private void updateTumble ()
 	{
+		if (manmove.tumble.status) {
+			float step = angleStep (manmove.tumble.speed);
+			manmove.tumble.root.rx = Mathf.MoveTowards (manmove.tumble.root.rx, manmove.tumble.rx, step);
+			manmove.tumble.root.rz = Mathf.MoveTowards (manmove.tumble.root.rz, manmove.tumble.rz, step);
+			manmove.tumble.status = manmove.tumble.root.rx != manmove.tumble.rx || manmove.tumble.root.rz != manmove.tumble.rz;
+		}
+		lay (E_NODE.hip, manmove.tumble.root.rx, 0.0f, manmove.tumble.root.rz);
 	}
 
-	// gestures
+	// gestures: while on and while the actor talks, the head nods on the stresses (peaks of the lip sync)
+	// and the arms come forward and back; at degree 1 a nod of 10 degrees and arms of 20, at speed 1 a nod in 0.4 s and arms once a second
 	public void Gesture (bool sw, string type, float speed, float degree)
 	{
+		manmove.gesture.status = sw;
+		manmove.gesture.type = type;
+		manmove.gesture.speed = speed;
+		manmove.gesture.degree = degree;
 	}
 
+	// while on, gestures of type (else stress and arm) at speed and degree 1 whenever the actor talks
 	public void Autogesture (bool sw, string type)
 	{
+		manmove.autogesture.status = sw;
+		manmove.autogesture.type = type;
 	}
 
+	// the body (type neck: the neck alone, the body's angle as it is) sways sideways by degree, once in 4 s at speed 1
 	public void Swing (bool sw, float speed, float degree, string type)
 	{
+		manmove.swing.sw = sw;
+		if (sw) {
+			manmove.swing.speed = speed;
+			manmove.swing.degree = degree;
+			manmove.swing.type = type;
+			manmove.swing.status = true;
+		}
 	}
 
+	// the chest and head tremble by degree
 	public void Shake (bool sw, float degree)
 	{
+		manmove.shake.degree = degree;
+		manmove.shake.status = sw;
 	}
 
+	// a nod or the arms under way end after the talk or the gesture does
 	private void updateGesture ()
 	{
+		SGesture g = manmove.gesture;
+		g.talking = (g.status || manmove.autogesture.status) && IsTalk ();
+		if (g.talking) {
+			string type = g.status ? g.type : manmove.autogesture.type;
+			float degree = g.status ? g.degree : 1.0f;
+			g.speedstress = g.status ? g.speed : 1.0f;
+			g.degreestress = (type == string.Empty || type.Contains ("stress")) ? 10.0f * degree : 0.0f;
+			g.degreearm1 = (type == string.Empty || type.Contains ("arm")) ? 20.0f * degree : 0.0f;
+		}
+		float k = g.speedstress * Time.deltaTime;
+		// a nod (t1 from 0 to 1) starts on a peak of the lip sync (t4 its last level, dstress its last rise)
+		float l = manmove.talk.lipsync;
+		if (g.t1 > 0.0f || (g.talking && l < g.t4 && g.dstress > 0.0f)) {
+			g.t1 += 2.5f * k;
+			if (g.t1 >= 1.0f) {
+				g.t1 = 0.0f;
+			}
+		}
+		g.dstress = l - g.t4;
+		g.t4 = l;
+		// the arms: t2 fades them in and out, t3 is their phase
+		g.t2 = Mathf.MoveTowards (g.t2, g.talking ? 1.0f : 0.0f, 2.0f * k);
+		g.t3 = (g.t2 > 0.0f) ? Mathf.Repeat (g.t3 + k, 1.0f) : 0.0f;
+		float a = g.degreearm1 * g.t2 * (1.0f - Mathf.Cos (2.0f * Mathf.PI * g.t3)) * 0.5f;
+		manmove.gesture = g;
+		lay (E_NODE.head, g.degreestress * Mathf.Sin (Mathf.PI * g.t1), 0.0f, 0.0f);
+		lay (E_NODE.lshoulder, 0.0f, a, 0.0f);
+		lay (E_NODE.rshoulder, 0.0f, -a, 0.0f);
+		lay (E_NODE.lelbow, 0.0f, 1.5f * a, 0.0f);
+		lay (E_NODE.relbow, 0.0f, -1.5f * a, 0.0f);
 	}
 
+	// at off the sway goes on to the middle (t1 its phase)
 	private void updateSwing ()
 	{
+		if (!manmove.swing.status) {
+			return;
+		}
+		float t = Mathf.Repeat (manmove.swing.t1 + 0.25f * manmove.swing.speed * Time.deltaTime, 1.0f);
+		if (!manmove.swing.sw && Mathf.Floor (2.0f * t) != Mathf.Floor (2.0f * manmove.swing.t1)) {
+			manmove.swing.t1 = 0.0f;
+			manmove.swing.status = false;
+			return;
+		}
+		manmove.swing.t1 = t;
+		lay ((manmove.swing.type == "neck") ? E_NODE.neck : E_NODE.hip, 0.0f, 0.0f, manmove.swing.degree * Mathf.Sin (2.0f * Mathf.PI * t));
 	}
 
 	private void updateShake ()
 	{
+		if (!manmove.shake.status) {
+			return;
+		}
+		float t = 2.0f * Mathf.PI * Time.time;
+		lay (E_NODE.chest, 0.0f, 0.0f, manmove.shake.degree * Mathf.Sin (7.0f * t));
+		lay (E_NODE.head, manmove.shake.degree * Mathf.Sin (11.0f * t), 0.0f, 0.0f);
 	}
 
 	// queries
