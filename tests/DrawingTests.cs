@@ -14,20 +14,13 @@ public class DrawingTests
 
 	public DrawingTests()
 	{
-		engine = Scene.Build().GetComponent<ZTvmlengine>();
-		PlayerLoop.Step();
+		engine = Script.Engine();
 		TError.ResetError();
 	}
 
 	private int Play(string script)
 	{
-		engine.playScript(script);
-		int frames = 0;
-		while (engine.getStatusPlay() && frames < 900) {
-			PlayerLoop.Step();
-			frames++;
-		}
-		return frames;
+		return Script.Play(engine, script);
 	}
 
 	private static GUITexture Inset(string name)

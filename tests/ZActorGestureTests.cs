@@ -7,23 +7,11 @@ public class ZActorGestureTests
 {
 	private const string TALK = "character: talk(name=A, text=\"こんにちは。今日はいい天気ですね。\")";
 
-	private readonly ZTvmlengine engine = Scene.Build().GetComponent<ZTvmlengine>();
+	private readonly ZTvmlengine engine = Script.Engine();
 
-	public ZActorGestureTests()
-	{
-		PlayerLoop.Step();
-	}
-
-	// plays the script (null: what plays) to its end; watch runs after each frame
 	private void Play(string script, Action watch = null)
 	{
-		if (script != null) {
-			engine.playScript(script);
-		}
-		for (int n = 0; engine.getStatusPlay() && n < 1200; n++) {
-			PlayerLoop.Step();
-			if (watch != null) watch();
-		}
+		Script.Play(engine, script, watch);
 	}
 
 	private static Transform Bone(string name)

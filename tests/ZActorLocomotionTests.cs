@@ -9,22 +9,12 @@ public class ZActorLocomotionTests
 
 	public ZActorLocomotionTests()
 	{
-		engine = Scene.Build().GetComponent<ZTvmlengine>();
-		PlayerLoop.Step();
+		engine = Script.Engine();
 	}
 
-	// plays a script to its end; watch runs after each frame
 	private int Play(string script, Action watch = null)
 	{
-		engine.playScript(script);
-		int frames = 0;
-		while (engine.getStatusPlay() && frames < 1200) {
-			PlayerLoop.Step();
-			frames++;
-			if (watch != null) watch();
-		}
-		Assert.False(engine.getStatusPlay());
-		return frames;
+		return Script.Play(engine, script, watch);
 	}
 
 	private static Transform T(string name)

@@ -6,27 +6,6 @@ using Xunit;
 // ZActor through TVML scripts played by ZTvmlengine on the stand-in scene
 public class ZActorTests
 {
-	private static ZTvmlengine Engine()
-	{
-		GameObject go = Scene.Build();
-		PlayerLoop.Step();
-		return go.GetComponent<ZTvmlengine>();
-	}
-
-	// plays the script to its end; watch runs after each frame
-	private static int Play(ZTvmlengine engine, string script, Action watch = null)
-	{
-		engine.playScript(script);
-		int frames = 0;
-		while (engine.getStatusPlay() && frames < 1200) {
-			PlayerLoop.Step();
-			frames++;
-			if (watch != null) watch();
-		}
-		Assert.False(engine.getStatusPlay());
-		return frames;
-	}
-
 	private static Transform Bone(string actor, string name)
 	{
 		return Scene.Find(GameObject.Find(actor).transform, name);
@@ -46,9 +25,9 @@ public class ZActorTests
 	[Fact]
 	public void TalkMovesTheJawUntilTheSpeechEnds()
 	{
-		ZTvmlengine engine = Engine();
+		ZTvmlengine engine = Script.Engine();
 		float open = 0.0f;
-		int frames = Play(engine, "character: talk(name=A, text=\"こんにちは。今日はいい天気ですね。\")", () => open = Mathf.Max(open, Bent("A", "Jaw")));
+		int frames = Script.Play(engine, "character: talk(name=A, text=\"こんにちは。今日はいい天気ですね。\")", () => open = Mathf.Max(open, Bent("A", "Jaw")));
 		Assert.True(frames > 60, "frames " + frames);
 		Assert.True(open > 0.2f, "jaw " + open);
 		Assert.False(GameObject.Find("A").GetComponent<ZActor>().IsTalk());
@@ -59,8 +38,8 @@ public class ZActorTests
 	[Fact]
 	public void PositionPlacesAtOnceAndVisibleHides()
 	{
-		ZTvmlengine engine = Engine();
-		Play(engine, "character: definepose(name=A, pose=up, joint=LeftUpperArm, rz=80)\n" +
+		ZTvmlengine engine = Script.Engine();
+		Script.Play(engine, "character: definepose(name=A, pose=up, joint=LeftUpperArm, rz=80)\n" +
 			"character: position(name=A, x=1, y=0.5, z=2, ry=90, scale=2, posture=up)\n" +
 			"character: visible(name=A, switch=off)");
 		Transform a = GameObject.Find("A").transform;
@@ -69,7 +48,7 @@ public class ZActorTests
 		Assert.True(a.localScale == new Vector3(2.0f, 2.0f, 2.0f));
 		Assert.True(Near(Bone("A", "LeftArm").localRotation, 0.0f, 0.0f, 80.0f));
 		Assert.False(a.Find("Body").GetComponent<Renderer>().enabled);
-		Play(engine, "character: visible(name=A, switch=on)");
+		Script.Play(engine, "character: visible(name=A, switch=on)");
 		Assert.True(a.Find("Body").GetComponent<Renderer>().enabled);
 	}
 
@@ -80,11 +59,11 @@ public class ZActorTests
 	[InlineData("right", 90.0f, 1)]
 	public void TurnEndsAtHeading(string type, float d, int way)
 	{
-		ZTvmlengine engine = Engine();
+		ZTvmlengine engine = Script.Engine();
 		Transform a = GameObject.Find("A").transform;
 		float first = 0.0f;
 		string t = (type == string.Empty) ? string.Empty : ", type=" + type;
-		int frames = Play(engine, "character: turn(name=A, d=" + d + ", speed=1" + t + ")", () => {
+		int frames = Script.Play(engine, "character: turn(name=A, d=" + d + ", speed=1" + t + ")", () => {
 			if (first == 0.0f) {
 				first = Mathf.DeltaAngle(180.0f, a.eulerAngles.y);
 			}
@@ -97,9 +76,9 @@ public class ZActorTests
 	[Fact]
 	public void BowBendsAndComesBackUp()
 	{
-		ZTvmlengine engine = Engine();
+		ZTvmlengine engine = Script.Engine();
 		float deepest = 0.0f;
-		Play(engine, "character: bow(name=A, speed=1, level=30)", () => deepest = Mathf.Max(deepest, Bent("A", "Spine")));
+		Script.Play(engine, "character: bow(name=A, speed=1, level=30)", () => deepest = Mathf.Max(deepest, Bent("A", "Spine")));
 		Assert.Equal(30.0f, deepest, 0);
 		Assert.Equal(0.0f, Bent("A", "Spine"), 1);
 		Assert.Equal(0.0f, Bent("A", "Head"), 1);
@@ -108,8 +87,8 @@ public class ZActorTests
 	[Fact]
 	public void LookTurnsTheHeadTowardAnotherActor()
 	{
-		ZTvmlengine engine = Engine();
-		Play(engine, "character: look(name=A, target=B, speed=1)");
+		ZTvmlengine engine = Script.Engine();
+		Script.Play(engine, "character: look(name=A, target=B, speed=1)");
 		Vector3 toB = Bone("B", "Head").position - Bone("A", "Head").position;
 		Assert.True(Vector3.Angle(Bone("A", "Head").forward, toB) < 20.0f);
 		Assert.True(Vector3.Angle(Bone("A", "LeftEye").forward, toB) < 1.0f);
@@ -118,7 +97,7 @@ public class ZActorTests
 		PlayerLoop.Run(1.0f);
 		toB = Bone("B", "Head").position - Bone("A", "Head").position;
 		Assert.True(Vector3.Angle(Bone("A", "LeftEye").forward, toB) < 1.0f);
-		Play(engine, "character: look(name=A, target=lookforward)");
+		Script.Play(engine, "character: look(name=A, target=lookforward)");
 		PlayerLoop.Step();
 		Assert.Equal(0.0f, Bent("A", "Head"), 1);
 	}
@@ -126,15 +105,15 @@ public class ZActorTests
 	[Fact]
 	public void PoseAndSequenceposeReachTheirPoses()
 	{
-		ZTvmlengine engine = Engine();
-		int frames = Play(engine, "character: definepose(name=A, pose=P1, joint=LeftUpperArm, rz=60)\n" +
+		ZTvmlengine engine = Script.Engine();
+		int frames = Script.Play(engine, "character: definepose(name=A, pose=P1, joint=LeftUpperArm, rz=60)\n" +
 			"character: definepose(name=A, pose=P2, joint=LeftUpperArm, rz=-30)\n" +
 			"character: definepose(name=A, pose=P2, joint=Head, rx=20)\n" +
 			"character: pose(name=A, pose=P1, speed=0.5, type=uniform)\n" +
 			"character: pose(name=A, pose=nothing)");
 		Assert.True(frames > 25, "frames " + frames);
 		Assert.True(Near(Bone("A", "LeftArm").localRotation, 0.0f, 0.0f, 60.0f));
-		Play(engine, "character: definesequencepose(name=A, sequencepose=S, pose=P2, speed=0.3, type=uniform)\n" +
+		Script.Play(engine, "character: definesequencepose(name=A, sequencepose=S, pose=P2, speed=0.3, type=uniform)\n" +
 			"character: definesequencepose(name=A, sequencepose=S, pose=P1, speed=0.3, type=uniform)\n" +
 			"character: definesequencepose(name=A, sequencepose=S, pose=P2, speed=0.3, type=gravity)\n" +
 			"character: sequencepose(name=A, sequencepose=S, speed=1)");
@@ -153,7 +132,7 @@ public class ZActorTests
 	[Fact]
 	public void MocapMovesHipsAndArmAsTheFileSays()
 	{
-		ZTvmlengine engine = Engine();
+		ZTvmlengine engine = Script.Engine();
 		string dir = Path.Combine(Path.GetTempPath(), "zactortests");
 		Directory.CreateDirectory(Path.Combine(dir, "Resources"));
 		File.WriteAllText(Path.Combine(dir, "Resources", "m.bvh"), BVH);
@@ -165,7 +144,7 @@ public class ZActorTests
 		int n = 0;
 		int frames;
 		try {
-			frames = Play(engine, "character: openmocap(motion=M, filename=m.bvh)\n" +
+			frames = Script.Play(engine, "character: openmocap(motion=M, filename=m.bvh)\n" +
 				"character: mocap(name=A, motion=M, jointignored=Head)\n" +
 				"character: mocap(name=A, motion=none)", () => {
 					// the mocap starts on the second frame: half its time on the 31st
