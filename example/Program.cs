@@ -97,8 +97,8 @@ public static class Program
 		foreach (GameObject go in PlayerLoop.Objects) {
 			GUIText t = go.GetComponent<GUIText>();
 			GUITexture i = go.GetComponent<GUITexture>();
-			if (t != null && t.isActiveAndEnabled && go != caption) s.AppendLine("text " + go.name + " " + t.text);
-			if (i != null && i.isActiveAndEnabled) s.AppendLine(Format("image {0} {1:0} {2:0} {3:0} {4:0}", go.name, i.pixelInset.x, i.pixelInset.y, i.pixelInset.width, i.pixelInset.height));
+			if (t != null && t.enabled && go != caption) s.AppendLine("text " + go.name + " " + t.text);
+			if (i != null && i.enabled) s.AppendLine(Format("image {0} {1:0} {2:0} {3:0} {4:0}", go.name, i.pixelInset.x, i.pixelInset.y, i.pixelInset.width, i.pixelInset.height));
 		}
 		return s.ToString();
 	}

@@ -58,11 +58,6 @@ namespace UnityEngine
 			pixels = (Color[])colors.Clone();
 		}
 
-		public Color GetPixel(int x, int y)
-		{
-			return pixels[y * width + x];
-		}
-
 		public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false)
 		{
 		}

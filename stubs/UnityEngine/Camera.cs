@@ -6,8 +6,6 @@ namespace UnityEngine
 	{
 		public float fieldOfView = 60.0f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000.0f;
-		public float depth;
 		public Rect rect = new Rect(0, 0, 1, 1);
 
 		// the first enabled camera tagged MainCamera

@@ -4,28 +4,15 @@ namespace UnityEngine
 {
 	public enum EventType
 	{
-		MouseDown = 0,
-		MouseUp = 1,
-		MouseDrag = 3,
 		KeyDown = 4,
-		KeyUp = 5,
-		ScrollWheel = 6,
-		Repaint = 7,
-		Layout = 8
+		Repaint = 7
 	}
 
 	public enum KeyCode
 	{
 		None = 0,
-		Backspace = 8,
-		Tab = 9,
 		Return = 13,
-		Escape = 27,
-		Space = 32,
-		UpArrow = 273,
-		DownArrow = 274,
-		RightArrow = 275,
-		LeftArrow = 276
+		RightArrow = 275
 	}
 
 	public partial class Event

@@ -81,7 +81,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 		internal readonly List<Component> components = new List<Component>();
-		private bool active = true;
 
 		public GameObject() : this("New Game Object")
 		{
@@ -102,21 +101,6 @@ namespace UnityEngine
 		public GameObject gameObject
 		{
 			get { return this; }
-		}
-
-		public bool activeSelf
-		{
-			get { return active; }
-		}
-
-		public bool activeInHierarchy
-		{
-			get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
-		}
-
-		public void SetActive(bool value)
-		{
-			active = value;
 		}
 
 		public T AddComponent<T>() where T : Component
@@ -171,18 +155,17 @@ namespace UnityEngine
 			return all.Length > 0 ? all[0] : default(T);
 		}
 
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+		public T[] GetComponentsInChildren<T>()
 		{
 			List<T> list = new List<T>();
-			Collect(transform, list, includeInactive);
+			Collect(transform, list);
 			return list.ToArray();
 		}
 
-		private static void Collect<T>(Transform t, List<T> list, bool includeInactive)
+		private static void Collect<T>(Transform t, List<T> list)
 		{
-			if (!includeInactive && !t.gameObject.activeSelf) return;
 			list.AddRange(t.gameObject.GetComponents<T>());
-			foreach (Transform child in t) Collect(child, list, includeInactive);
+			foreach (Transform child in t) Collect(child, list);
 		}
 
 		public void SendMessage(string methodName)
@@ -195,22 +178,16 @@ namespace UnityEngine
 		public static GameObject Find(string name)
 		{
 			foreach (GameObject go in PlayerLoop.objects) {
-				if (go.name == name && !go.destroyed && go.activeInHierarchy) return go;
+				if (go.name == name && !go.destroyed) return go;
 			}
 			return null;
-		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			GameObject[] gos = FindGameObjectsWithTag(tag);
-			return gos.Length > 0 ? gos[0] : null;
 		}
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			List<GameObject> list = new List<GameObject>();
 			foreach (GameObject go in PlayerLoop.objects) {
-				if (go.tag == tag && !go.destroyed && go.activeInHierarchy) list.Add(go);
+				if (go.tag == tag && !go.destroyed) list.Add(go);
 			}
 			return list.ToArray();
 		}
@@ -256,9 +233,9 @@ namespace UnityEngine
 			return gameObject.GetComponentInChildren<T>();
 		}
 
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+		public T[] GetComponentsInChildren<T>()
 		{
-			return gameObject.GetComponentsInChildren<T>(includeInactive);
+			return gameObject.GetComponentsInChildren<T>();
 		}
 
 		internal override void OnDestroyObject()
@@ -276,11 +253,6 @@ namespace UnityEngine
 	public partial class Behaviour : Component
 	{
 		public bool enabled = true;
-
-		public bool isActiveAndEnabled
-		{
-			get { return enabled && gameObject.activeInHierarchy; }
-		}
 	}
 
 	public partial class Renderer : Component
@@ -338,11 +310,6 @@ namespace UnityEngine
 			foreach (Coroutine co in PlayerLoop.coroutines) {
 				if (co.owner == this) co.done = true;
 			}
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
 		}
 	}
 

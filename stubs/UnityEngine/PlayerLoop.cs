@@ -39,7 +39,7 @@ namespace UnityEngine
 			Time.time += frameTime;
 			Time.frameCount++;
 			foreach (MonoBehaviour b in behaviours.ToArray()) {
-				if (!b.destroyed && !b.started && b.isActiveAndEnabled) {
+				if (!b.destroyed && !b.started && b.enabled) {
 					b.started = true;
 					b.SendMessageInternal("Start");
 				}
@@ -72,7 +72,7 @@ namespace UnityEngine
 		private static void Send(string message)
 		{
 			foreach (MonoBehaviour b in behaviours.ToArray()) {
-				if (!b.destroyed && b.started && b.isActiveAndEnabled) b.SendMessageInternal(message);
+				if (!b.destroyed && b.started && b.enabled) b.SendMessageInternal(message);
 			}
 		}
 
@@ -118,16 +118,6 @@ namespace UnityEngine
 		public static void Log(object message)
 		{
 			Console.WriteLine(message);
-		}
-
-		public static void LogWarning(object message)
-		{
-			Console.WriteLine("Warning: " + message);
-		}
-
-		public static void LogError(object message)
-		{
-			Console.WriteLine("Error: " + message);
 		}
 
 		public static void LogException(Exception e)

@@ -4,12 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space
-	{
-		World,
-		Self
-	}
-
 	public partial class Transform : Component, IEnumerable
 	{
 		public Vector3 localPosition = Vector3.zero;
@@ -40,16 +34,6 @@ namespace UnityEngine
 		public Transform root
 		{
 			get { return parentTransform == null ? this : parentTransform.root; }
-		}
-
-		public int childCount
-		{
-			get { return children.Count; }
-		}
-
-		public Transform GetChild(int index)
-		{
-			return children[index];
 		}
 
 		public IEnumerator GetEnumerator()
@@ -97,11 +81,6 @@ namespace UnityEngine
 		{
 			get { return localRotation.eulerAngles; }
 			set { localRotation = Quaternion.Euler(value); }
-		}
-
-		public Vector3 lossyScale
-		{
-			get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }
 		}
 
 		public Vector3 forward
@@ -156,23 +135,6 @@ namespace UnityEngine
 		public void LookAt(Transform target)
 		{
 			LookAt(target.position, Vector3.up);
-		}
-
-		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-		{
-			Quaternion q = Quaternion.Euler(eulers);
-			if (relativeTo == Space.Self) localRotation = localRotation * q;
-			else rotation = q * rotation;
-		}
-
-		public void Rotate(float x, float y, float z)
-		{
-			Rotate(new Vector3(x, y, z));
-		}
-
-		public void Translate(Vector3 translation, Space relativeTo = Space.Self)
-		{
-			position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
 		}
 	}
 }
