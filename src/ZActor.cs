@@ -117,6 +117,12 @@ public class ZActor : MonoBehaviour
 		return (speed > 0.0f) ? speed * RATE * Time.deltaTime : 360.0f;
 	}
 
+	// how far through a motion of 1 s at speed 1 this frame goes (0: at once)
+	private float timeStep (float speed)
+	{
+		return (speed > 0.0f) ? speed * Time.deltaTime : 1.0f;
+	}
+
 	// talk
 	public void Talk (string text, float adjspeed)
 	{
@@ -235,7 +241,7 @@ public class ZActor : MonoBehaviour
 		if (!manmove.bow.status) {
 			return;
 		}
-		manmove.bow.kk = (manmove.bow.speed > 0.0f) ? manmove.bow.speed * Time.deltaTime : 1.0f;
+		manmove.bow.kk = timeStep (manmove.bow.speed);
 		manmove.bow.ff = Mathf.Min (manmove.bow.ff + manmove.bow.kk, 1.0f);
 		manmove.bow.status = manmove.bow.ff < 1.0f;
 		float s = manmove.bow.level * Mathf.Sin (Mathf.PI * manmove.bow.ff);
@@ -611,7 +617,7 @@ public class ZActor : MonoBehaviour
 		Node root = mandata.node[0];
 		if (manmove.sit.status || manmove.stand.status) {
 			float speed = manmove.sit.status ? manmove.sit.speed : manmove.stand.speed;
-			sm.t = Mathf.MoveTowards (sm.t, manmove.sit.status ? 1.0f : 0.0f, (speed > 0.0f) ? speed * Time.deltaTime : 1.0f);
+			sm.t = Mathf.MoveTowards (sm.t, manmove.sit.status ? 1.0f : 0.0f, timeStep (speed));
 			float h = sm.t * (manmove.sit.hiplevel - m.initpose_hiplevel);
 			float p = sm.t * manmove.sit.hipposition;
 			Vector3 shift = Quaternion.Euler (0.0f, root.ry, 0.0f) * Vector3.forward * p;
@@ -695,7 +701,7 @@ public class ZActor : MonoBehaviour
 			return;
 		}
 		SJump j = manmove.jump;
-		float u = Mathf.Min (manmove.smachine.t + ((j.speed > 0.0f) ? j.speed * Time.deltaTime : 1.0f), 1.0f);
+		float u = Mathf.Min (manmove.smachine.t + timeStep (j.speed), 1.0f);
 		mandata.node[0].mx = Mathf.Lerp (j.fromx, j.x, u);
 		mandata.node[0].my = Mathf.Lerp (j.fromy, j.y, u) + 4.0f * j.height * u * (1.0f - u);
 		mandata.node[0].mz = Mathf.Lerp (j.fromz, j.z, u);

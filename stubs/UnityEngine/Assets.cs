@@ -118,23 +118,17 @@ namespace UnityEngine
 			return null;
 		}
 
+		// an image is a texture, anything else a text asset
 		private static Object LoadFile(string file)
 		{
 			byte[] data = File.ReadAllBytes(file);
 			string ext = Path.GetExtension(file).ToLowerInvariant();
-			Object asset = null;
 			if (ext == ".png" || ext == ".jpg" || ext == ".jpeg") {
 				Texture2D tex = new Texture2D(2, 2);
-				if (tex.LoadImage(data)) asset = tex;
-				return asset;
+				return tex.LoadImage(data) ? tex : null;
 			}
-			LoadOther(file, data, ref asset);
-			if (asset == null) asset = new TextAsset { bytes = data };
-			return asset;
+			return new TextAsset { bytes = data };
 		}
-
-		// other kinds of asset (sound, movie) are made beside their types
-		static partial void LoadOther(string file, byte[] data, ref Object asset);
 	}
 
 	public partial class WWW : IDisposable
@@ -168,7 +162,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal string LocalPath
+		private string LocalPath
 		{
 			get {
 				string path = Uri.UnescapeDataString(url.Substring("file://".Length));
