@@ -11,8 +11,7 @@ public class EnginePartsTests
 	// the example scene, its engine playing the script
 	static void Play(string script)
 	{
-		eng = Scene.Build().GetComponent<ZTvmlengine>();
-		PlayerLoop.Step();
+		eng = Script.Engine();
 		eng.playScript(script);
 	}
 
