@@ -931,9 +931,13 @@ public class ZActor : MonoBehaviour
 		manmove.mocap.status = false;
 	}
 
-	// every wait dropped
+	// every wait dropped; a paused speech ends
 	public void clearWaiting ()
 	{
+		if (!tts.enabled) {
+			tts.enabled = true;
+			tts.Stop ();
+		}
 		manmove.talk.wait = false;
 		manmove.walk.wait = false;
 		manmove.step.wait = false;

@@ -60,6 +60,8 @@ public class EnginePartsTests
 			"direct: reset()\n");
 		Assert.Equal("CamA", Cam());
 		PlayerLoop.Run(0.4f);
+		eng.pause();
+		eng.play();
 		Transform af = GameObject.Find("CamAF").transform;
 		Assert.Equal("CamAF", Cam());
 		Assert.False(GameObject.Find("CamA").GetComponent<Camera>().enabled);

@@ -101,6 +101,7 @@ public class StartTests : IDisposable
 	public void Job2_GetThreadFetchesAndPlaysTheNextOne()
 	{
 		Start2chconv();
+		Program.Do("click Pause");
 		Assert.InRange(Until("caption スレタイは", "click スレッドをゲット"), 0, 150);
 		Assert.True(Until("caption いちばん") >= 0);
 	}
@@ -123,11 +124,15 @@ public class StartTests : IDisposable
 	public void Job4_PauseHoldsTheLineAndPlayGoesOn()
 	{
 		ZTvmlengine engine = Start2chconv();
-		Program.Do("click Pause");
-		int line = engine.getLinenumber();
-		Program.Do("run 5");
-		Assert.Equal(line, engine.getLinenumber());
-		Assert.True(Until("caption かきくけこあいうえお", "click Play") >= 0);
+		for (int i = 0; i < 2; i++) {
+			Program.Do("click Pause");
+			int line = engine.getLinenumber();
+			Program.Do("run 3");
+			Assert.Equal(line, engine.getLinenumber());
+			Program.Do("click Play");
+		}
+		Assert.InRange(Until("caption かきくけこあいうえお", "click FF"), 0, 10);
+		Assert.Single(Program.Show().Split('\n'), l => l.Contains("talking"));
 	}
 
 	[Fact]

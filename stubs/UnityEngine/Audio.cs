@@ -41,10 +41,10 @@ namespace UnityEngine
 
 		public AudioClip clip { get; set; }
 
-		// the play position in seconds
+		// the play position in seconds; 0 without a clip
 		public float time
 		{
-			get { return playing != clip ? 0.0f : (startTime >= 0.0f ? Mathf.Min(Time.time - startTime, clip.length) : position); }
+			get { return playing != clip || clip == null ? 0.0f : (startTime >= 0.0f ? Mathf.Min(Time.time - startTime, clip.length) : position); }
 		}
 
 		public bool isPlaying
