@@ -75,6 +75,7 @@ public static class Program
 	// the mouse takes the actor where it stands and lets it go at (x, y) on the screen; the wheel turns it
 	private static void Drag(GameObject actor, float x, float y, float scroll)
 	{
+		if (actor == null) return; // no such actor
 		PlayerLoop.Mouse(Camera.main.WorldToScreenPoint(actor.transform.position), 0.0f);
 		actor.SendMessage("OnMouseDown");
 		PlayerLoop.Mouse(new Vector3(x, y, 0.0f), scroll);

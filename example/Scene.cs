@@ -67,7 +67,6 @@ public static class Scene
 		narrator.tag = "tvmlnarrator";
 
 		GameObject engine = new GameObject("TVML");
-		engine.AddComponent<ZDrawing>();
 		engine.AddComponent<ZTvmlengine>();
 		return engine;
 	}

@@ -33,7 +33,7 @@ public class ZCamera : MonoBehaviour
 			r = 1.0f - Mathf.Exp(-4.0f * t); // servo: first-order approach
 			if (r > 0.999f) r = 1.0f;
 		}
-		if (r >= 1.0f) {
+		if (r >= 1.0f || cammove.move.speed == 0.0f) { // speed 0: there at once
 			r = 1.0f;
 			cammove.move.status = false;
 		}

@@ -58,10 +58,12 @@ public class ZSound : MonoBehaviour
 				bytes = www.bytes;
 			}
 		}
-		if (bytes != null) {
-			WWUtils.Audio.WAV wav = new WWUtils.Audio.WAV(bytes);
+		WWUtils.Audio.WAV wav = bytes == null ? null : new WWUtils.Audio.WAV(bytes);
+		if (wav != null && wav.SampleCount > 0) {
 			source.clip = AudioClip.Create(name, wav.SampleCount, 1, wav.Frequency, false, false);
 			source.clip.SetData(wav.LeftChannel, 0);
+		} else {
+			Debug.Log("sound: can't read " + file);
 		}
 		loading = false;
 		if (pending == true) {

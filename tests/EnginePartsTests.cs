@@ -47,6 +47,7 @@ public class EnginePartsTests
 		Directory.CreateDirectory(dir + "/Resources");
 		File.WriteAllBytes(dir + "/Resources/beep.bytes", m.ToArray());
 		File.WriteAllBytes(dir + "/beep.wav", m.ToArray());
+		File.WriteAllBytes(dir + "/x.ogg", Encoding.ASCII.GetBytes("OggS, not a WAV"));
 		Application.dataPath = dir;
 		TFilePath.datasearchpath = dir;
 	}
@@ -106,6 +107,16 @@ public class EnginePartsTests
 		PlayerLoop.Run(0.3f);
 		Assert.Equal("CamB", Cam());
 		Near(new Vector3(0, 1, -2), GameObject.Find("CamB").transform.position);
+	}
+
+	[Fact]
+	public void CameraMoveAtSpeedZeroIsThereAtOnce()
+	{
+		Play("camera: move(name=CamB, x=2, y=1, z=-2, rx=0, ry=0, rz=0, vangle=40, speed=0, wait=yes)\n" +
+			"camera: switch(name=CamB)\n");
+		PlayerLoop.Run(0.1f);
+		Assert.Equal("CamB", Cam());
+		Near(new Vector3(2, 1, -2), GameObject.Find("CamB").transform.position);
 	}
 
 	[Fact]
@@ -179,6 +190,7 @@ public class EnginePartsTests
 	[InlineData("beep.wav", true)]
 	[InlineData("gone", false)]
 	[InlineData("gone.wav", false)]
+	[InlineData("x.ogg", false)]
 	public void SoundFromResourcesOrPathPlaysToItsEnd(string file, bool plays)
 	{
 		PlayerLoop.Reset();

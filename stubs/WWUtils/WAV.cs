@@ -13,6 +13,10 @@ namespace WWUtils.Audio
 		{
 			int channels = 1;
 			int pos = 12;
+			// not RIFF/WAVE: no samples
+			if (wav.Length < 12 || System.Text.Encoding.ASCII.GetString(wav, 0, 4) != "RIFF" || System.Text.Encoding.ASCII.GetString(wav, 8, 4) != "WAVE") {
+				return;
+			}
 			// walk the chunks up to "data"
 			while (pos + 8 <= wav.Length) {
 				string id = System.Text.Encoding.ASCII.GetString(wav, pos, 4);

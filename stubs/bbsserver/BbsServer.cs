@@ -28,7 +28,9 @@ public static class BbsServer
 			using (TcpClient client = listener.AcceptTcpClient()) {
 				NetworkStream stream = client.GetStream();
 				StreamReader reader = new StreamReader(stream, Encoding.ASCII);
-				string[] request = reader.ReadLine().Split(' ');
+				string line = reader.ReadLine();
+				if (line == null) continue; // closed without a request
+				string[] request = line.Split(' ');
 				while (!string.IsNullOrEmpty(reader.ReadLine())) {
 				}
 				string path = request[1].StartsWith("http://") ? new Uri(request[1]).AbsolutePath : request[1];
