@@ -655,7 +655,7 @@ public class TDrawing : MonoBehaviour {
 
 					fluctuateValue *= -1;
 
-					while(transparent >= DrawingText.GetComponent<GUIText>().material.color.a){
+					while(transparent > DrawingText.GetComponent<GUIText>().material.color.a){
 						DrawingText.GetComponent<GUIText>().material.color = new Color(
 						color.r,
 						color.g,
@@ -721,6 +721,16 @@ public class TDrawing : MonoBehaviour {
 			}
 
 		}
+
+		//Wait for the children's fades
+		if(Parent == null){
+			for(int i = 0; i < ChildList.Count; i++){
+				while(this.drawingdb.Search((string)ChildList[i]).getStatusFade()){
+					yield return null;
+				}
+			}
+		}
+		fadeStatus = false;
 	}
 
 	private static float ParseFloat(string value)

@@ -336,6 +336,7 @@ public class ZTvmlengine : MonoBehaviour
 		System.Collections.Generic.List<TDrawing> drawingserver = drawingdb.DrawingServer;
 		foreach (TDrawing draw in drawingserver) {
             draw.setMoveAsync(false);
+            draw.setFadeAsync(false);
         }
         // clear waiting direct
 		direct.clearWaiting ();
@@ -492,6 +493,9 @@ public class ZTvmlengine : MonoBehaviour
 		System.Collections.Generic.List<TDrawing> drawingserver = drawingdb.DrawingServer;
 		foreach (TDrawing draw in drawingserver) {
 			if (draw.getMoveAsync () && draw.getStatusMove ()) {
+				wait |= flag;
+			}
+			if (draw.getFadeAsync () && draw.getStatusFade ()) {
 				wait |= flag;
 			}
 			if (!draw.GetStatusTexture () && draw.Type == DRAWING_TYPE.SETIMAGE) {
@@ -1244,7 +1248,7 @@ public class ZTvmlengine : MonoBehaviour
 				if (draw != null)
 				{
 					draw.Fade (transp, speed, false);
-					draw.setFadeAsync (false);
+					draw.setFadeAsync (wait);
 				}
 			}
 			if (doit.commandname == "wait_fade")
@@ -1253,7 +1257,7 @@ public class ZTvmlengine : MonoBehaviour
 				draw = drawingdb.Search(name);
 				if (draw != null)
 				{
-					draw.setFadeAsync (false);
+					draw.setFadeAsync (true);
 				}
 			}
 

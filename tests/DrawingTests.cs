@@ -131,7 +131,7 @@ public class DrawingTests
 	public void FadeReachesItsTransparencyAndDeleteTakesTheChildren()
 	{
 		Play(Box + "drawing:settext(name=txt, parent=box, x=0%, y=0%, width=100%, height=50%, basecolor=#0000FF, halftone=50%, text=Hi)\n" +
-			"drawing:fade(name=box, transparent=50%, speed=0.8)");
+			"drawing:fade(name=box, transparent=50%, speed=0.8, wait=no)");
 		PlayerLoop.Run(0.4f);
 		Assert.InRange(Text("txt").material.color.a, 0.6f, 0.9f);
 		PlayerLoop.Run(1.0f);
@@ -142,6 +142,46 @@ public class DrawingTests
 		Assert.Null(ZTvmlengine.drawingdb.Search("box"));
 		Assert.Null(ZTvmlengine.drawingdb.Search("txt"));
 		Assert.True(box == null && text == null);
+	}
+
+	// a base's fade ends with its children's; a fade to the alpha it has ends at once
+	[Fact]
+	public void FadeAndWaitFadeHoldTheScript()
+	{
+		Play(Box + "drawing:settext(name=txt, parent=box, text=Hi)");
+		Assert.InRange(Play("drawing:fade(name=box, transparent=50%, speed=1.6)\ndrawing:fade(name=txt, transparent=50%)"), 96, 120);
+		Assert.Equal(0.5f, Text("txt").material.color.a);
+		Assert.InRange(Play("drawing:fade(name=box, transparent=100%, speed=1.6, wait=no)\ndrawing:wait_fade(name=box)"), 96, 120);
+		Assert.Equal(1.0f, Text("txt").material.color.a);
+	}
+
+	// t2 made again and t1 deleted: t2 moves once with the box and hides with it
+	[Fact]
+	public void DeleteInsideABaseLeavesTheOthers()
+	{
+		Play(Box + "drawing:settext(name=t1, parent=box, text=A)\ndrawing:settext(name=t2, parent=box, text=B)\n" +
+			"drawing:settext(name=t2, parent=box, text=B)\ndrawing:display(name=box, switch=on)\ndrawing:delete(name=t1)\n" +
+			"drawing:move(name=box, x=20%, y=10%, speed=1)\ndrawing:display(name=box, switch=off)");
+		Assert.Equal(Inset("box").pixelInset, Inset("t2").pixelInset);
+		Assert.False(Inset("t2").enabled || Text("t2").enabled);
+	}
+
+	[Fact]
+	public void MoveAlongOneAxisKeepsTheOther()
+	{
+		Play(Box + "drawing:move(name=box, y=-20%)");
+		Assert.Equal(384, Inset("box").pixelInset.center.x);
+		Assert.InRange(Inset("box").pixelInset.center.y, 208, 216);
+	}
+
+	[Fact]
+	public void MovieTextureFromResources()
+	{
+		TLoadTextures loader = new GameObject("movie").AddComponent<TLoadTextures>();
+		loader.SetPath("Movies/clip", TFILE_TYPE.ANOTHER);
+		loader.StartCoroutine(loader.LoadMovieTexture());
+		PlayerLoop.Step();
+		Assert.NotNull(loader.GetMovieTexture());
 	}
 
 	[Fact]

@@ -222,6 +222,10 @@ public class TDrawingDB : MonoBehaviour
                         item.BorderObjects.Clear();
                     }
                 }
+                if (item.Parent != null)
+                {
+                    item.Parent.ChildList.Remove(DrawingName);
+                }
                 DrawingServer.RemoveAt(index);
             }
         }
@@ -507,6 +511,10 @@ public class TDrawingDB : MonoBehaviour
                         DestroyImmediate(f);
                     }
                 }
+            }
+            if (DrawingServer[DrawingName_Index].Parent != null)
+            {
+                DrawingServer[DrawingName_Index].Parent.ChildList.Remove(name);
             }
             DrawingServer[DrawingName_Index] = null;
 

@@ -118,7 +118,10 @@ namespace UnityEngine
 			return null;
 		}
 
-		// an image is a texture, anything else a text asset
+		// the movie extensions of MOVIE_FILE_TYPE
+		private static readonly string[] movies = { ".mov", ".mpg", ".mpeg", ".mp4", ".avi", ".asf" };
+
+		// an image is a texture, a movie a movie texture, anything else a text asset
 		private static Object LoadFile(string file)
 		{
 			byte[] data = File.ReadAllBytes(file);
@@ -126,6 +129,9 @@ namespace UnityEngine
 			if (ext == ".png" || ext == ".jpg" || ext == ".jpeg") {
 				Texture2D tex = new Texture2D(2, 2);
 				return tex.LoadImage(data) ? tex : null;
+			}
+			if (Array.IndexOf(movies, ext) >= 0) {
+				return new MovieTexture { data = data };
 			}
 			return new TextAsset { bytes = data };
 		}
