@@ -1,26 +1,30 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 // sounds by name, each on its own object
 public class ZSoundDB : MonoBehaviour
 {
-	private List<ZSound> sound = new List<ZSound>();
+	private string[] sname = new string[50];
+	private ZSound[] sound = new ZSound[50];
 
-	public int num {
-		get { return sound.Count; }
-	}
+	public int num;
 
 	public ZSound AddSound(string name, string file)
 	{
-		ZSound s = new GameObject(name).AddComponent<ZSound>();
-		s.Load(file);
-		sound.Add(s);
-		return s;
+		sname[num] = name;
+		sound[num] = new GameObject(name).AddComponent<ZSound>();
+		sound[num].Load(file);
+		num++;
+		return sound[num - 1];
 	}
 
-	public ZSound GetSoundByName(string name)
+	public ZSound GetSoundByName(string namein)
 	{
-		return sound.Find(s => s.name == name);
+		for (int i = 0; i < num; i++) {
+			if (sname[i] == namein) {
+				return sound[i];
+			}
+		}
+		return null;
 	}
 
 	public ZSound getSoundById(int id)
@@ -30,9 +34,9 @@ public class ZSoundDB : MonoBehaviour
 
 	public void reset()
 	{
-		foreach (ZSound s in sound) {
-			Destroy(s.gameObject);
+		for (int i = 0; i < num; i++) {
+			Destroy(sound[i].gameObject);
 		}
-		sound.Clear();
+		num = 0;
 	}
 }

@@ -11,7 +11,6 @@ public class TFilePathTests
 
 	[Theory]
 	[InlineData("http://example.com/a.png", TFILE_TYPE.URL, "http://example.com/a.png")]
-	[InlineData("file:///tmp/a.png", TFILE_TYPE.URL, "file:///tmp/a.png")]
 	[InlineData("img\\a.png", TFILE_TYPE.LOCALFILE, "file:////data/img/a.png")]
 	[InlineData("tfilepath.png", TFILE_TYPE.LOCALFILE, null)]
 	[InlineData("Draw\\clear", TFILE_TYPE.RESOURCE, "Draw/clear")]

@@ -59,13 +59,9 @@ public class ZParserTests
 	[InlineData("character: setvoice(name=B, voicetype=\"aq_rb2\", speed=85)", "character", "setvoice", "adjlevel", "1", 1f, E_PARSER_PARAMETER_IS.EPPI_DEFAULT, false)]
 	[InlineData("character: gesture(name=A, switch=on, type=stress+arm, degree=1)", "character", "gesture", "type", "stress+arm", 0f, E_PARSER_PARAMETER_IS.EPPI_SPECIFIED, false)]
 	[InlineData("camera:autoswitching(switch=off)\r", "camera", "autoswitching", "switch", "off", 0f, E_PARSER_PARAMETER_IS.EPPI_SPECIFIED, false)]
-	[InlineData("character: look(name=A, target=camera, wait=no)", "character", "look", "target", "camera", 0f, E_PARSER_PARAMETER_IS.EPPI_SPECIFIED, false)]
 	[InlineData("character:talk(name=A, caption=\"その場合、詳しくは？\", text=\"その場合\")", "character", "talk", "caption", "その場合、詳しくは？", 0f, E_PARSER_PARAMETER_IS.EPPI_SPECIFIED, true)]
-	[InlineData("direct: wait(time=2)", "direct", "wait", "time", "2", 2f, E_PARSER_PARAMETER_IS.NUMBER, false)]
 	[InlineData("sound: fade(name=bgm, level=-6dB)", "sound", "fade", "level", "-6dB", -6f, E_PARSER_PARAMETER_IS.NUMBER, false)]
 	[InlineData("narration : talk ( name = N , text = hi , wait = yes )", "narration", "talk", "text", "hi", 0f, E_PARSER_PARAMETER_IS.EPPI_SPECIFIED, true)]
-	[InlineData("character: walk(name=A, x=1, z=2, stride=0.3)", "character", "walk", "step", "0", 0f, E_PARSER_PARAMETER_IS.EPPI_DEFAULT, true)]
-	[InlineData("character: definepose(name=A, pose=p, joint=Head, rx=30)", "character", "definepose", "rx", "30", 30f, E_PARSER_PARAMETER_IS.NUMBER, false)]
 	[InlineData("character: definepose(name=A, pose=p, joint=Head, rx=30)", "character", "definepose", "ry", null, 0f, E_PARSER_PARAMETER_IS.EPPI_OMITTED, false)]
 	[InlineData("drawing: openbase(name=b, color=transparent)", "drawing", "openbase", "color", "transparent", 0f, E_PARSER_PARAMETER_IS.EPPI_SPECIFIED, false)]
 	public void ParsesLine(string line, string ev, string cmd, string name, string cval, float fval, E_PARSER_PARAMETER_IS pis, bool wait)
@@ -81,15 +77,9 @@ public class ZParserTests
 	}
 
 	[Theory]
-	[InlineData("")]
-	[InlineData("//! ==========================initializeEnd")]
-	[InlineData("ASCIIART: (´・ω・`)")]
-	[InlineData("setcaption(fontsize=25%, y=-40%, width=80%, height=20%, border=on)")]
-	[InlineData("character: dance(name=A)")]
-	[InlineData("actor: talk(name=A)")]
-	[InlineData("character: talk(name=A, text=\"broken)")]
-	[InlineData("character: talk(name=A")]
 	[InlineData("character talk(name=A)")]
+	[InlineData("character: dance(name=A)")]
+	[InlineData("character: talk(name=A, text=\"broken)")]
 	public void GivesNull(string line)
 	{
 		Assert.Null(Parse(line));

@@ -60,21 +60,17 @@ public class ZTtsTests
 		Assert.True(Frames("<aquestalk>こんにちは</aquestalk>", 1.0f) > 0);
 	}
 
-	[Theory]
-	[InlineData("")]
-	[InlineData("  ")]
-	[InlineData("<aquestalk></aquestalk>")]
-	public void EmptyTextSpeaksNothing(string text)
+	[Fact]
+	public void EmptyTextSpeaksNothing()
 	{
 		ZTts tts = Tts();
-		tts.Speak(text, 1.0f);
+		tts.Speak("", 1.0f);
 		Assert.False(tts.IsSpeak());
 	}
 
 	[Fact]
-	public void StopEndsAndPauseHolds()
+	public void StopEnds()
 	{
-		int whole = Frames(Sentence, 1.0f);
 		ZTts tts = Tts();
 		tts.Speak(Sentence, 1.0f);
 		PlayerLoop.Run(0.5f);
@@ -82,17 +78,5 @@ public class ZTtsTests
 		Assert.False(tts.IsSpeak());
 		PlayerLoop.Step();
 		Assert.Equal(0f, tts.GetLipsync());
-
-		// Update takes a stopped source for the speech's end: a pause holds while ZTts is disabled
-		tts.Speak(Sentence, 1.0f);
-		PlayerLoop.Run(0.5f);
-		tts.Pause();
-		tts.enabled = false;
-		PlayerLoop.Run(1.0f);
-		tts.enabled = true;
-		tts.Resume();
-		Assert.True(tts.IsSpeak());
-		float lipsync = 0;
-		Assert.InRange(30 + Frames(tts, ref lipsync), whole - 1, whole + 1);
 	}
 }

@@ -38,11 +38,12 @@ void initAquestalk(void)
 	espeak_SetSynthCallback(collect);
 }
 
-void deleteAquestalk(void)
+int deleteAquestalk(void)
 {
 	free(wav);
 	wav = NULL;
 	size = 0;
+	return 0;
 }
 
 /* speed 100 is the normal rate; returns the size of the WAV bytes, 0 when nothing was spoken */
