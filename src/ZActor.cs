@@ -18,6 +18,8 @@ public class ZActor : MonoBehaviour
 	private Vector3 lastpos;	// the root as last applied
 	private Vector3 lastrot;
 	private ZActorMocap mocapdb;
+	private Node[] premocap;	// the pose before the motion
+	private bool mocapback;		// the motion has ended: its joints go back to premocap
 
 	private ZTts tts { get { return GetComponent<ZTts> (); } }
 	private ZActorPose actorpose { get { return GetComponent<ZActorPose> (); } }
@@ -361,6 +363,7 @@ public class ZActor : MonoBehaviour
 		manmove.sequencepose.num = 0;
 		manmove.sequencepose.status = true;
 		manmove.pose.status = false;
+		manmove.pose.wait = false;	// its poses hold the script through its own wait
 	}
 
 	public void Definesequencepose (string seqposture, string posture, float speed, string type)
@@ -386,8 +389,10 @@ public class ZActor : MonoBehaviour
 		actorpose.storePose (id, mandata);
 		if (type == "uniform") {
 			actorpose.initMoveUniform (id, mandata, speed);
+			actorpose.initMoveUniformRootNode (id, mandata.node[0], speed);
 		} else if (type == "gravity") {
 			actorpose.initMoveGravity (id, mandata, speed);
+			actorpose.initMoveGravityRootNode (id, mandata.node[0], speed);
 		}
 	}
 
@@ -396,15 +401,22 @@ public class ZActor : MonoBehaviour
 		if (!manmove.pose.status) {
 			return;
 		}
+		// the root (node 0) moves as the joints do; the pose is done when both are
 		int id = manmove.pose.poseid;
 		float speed = manmove.pose.speed;
+		bool root;
 		if (manmove.pose.type == "uniform") {
+			root = actorpose.MoveUniformRootNode (id, ref mandata.node[0], speed);
 			manmove.pose.status = actorpose.MoveUniform (id, ref mandata, speed);
 		} else if (manmove.pose.type == "gravity") {
+			root = actorpose.MoveGravityRootNode (id, ref mandata.node[0], speed);
 			manmove.pose.status = actorpose.MoveGravity (id, ref mandata, speed);
 		} else {
-			manmove.pose.status = actorpose.Move (id, ref mandata, (speed > 0.0f) ? speed : 1.0f);
+			speed = (speed > 0.0f) ? Mathf.Min (speed, 1.0f) : 1.0f;
+			root = actorpose.MoveRootNode (id, ref mandata.node[0], speed);
+			manmove.pose.status = actorpose.Move (id, ref mandata, speed);
 		}
+		manmove.pose.status |= root;
 	}
 
 	// the next pose of the sequence when the last one is reached
@@ -440,6 +452,11 @@ public class ZActor : MonoBehaviour
 		manmove.mocap.from = Mathf.Clamp (from, 0, count - 1);
 		manmove.mocap.to = (to < 0 || to > count) ? count : to;
 		manmove.mocap.ydiff = ydiff;
+		manmove.mocap.preresettime = preresettime;
+		manmove.mocap.resettime = resettime;
+		manmove.mocap.timer = 0.0f;
+		premocap = (Node[])mandata.node.Clone ();
+		mocapback = false;
 		manmove.mocap.mdat.node = new Node[NODE];
 		manmove.mocap.jointignored = new bool[NODE];
 		foreach (string s in jointignored.Split (' ', ',', '+')) {
@@ -463,13 +480,20 @@ public class ZActor : MonoBehaviour
 		manmove.mocap.ry0 = manmove.mocap.mdat.node[0].ry;
 	}
 
-	// the root's motion is in hip heights (initpose_hiplevel)
+	// the root's motion is in hip heights (initpose_hiplevel); in preresettime the pose before the motion goes into
+	// its first frame, in resettime the joints go from its last frame back to that pose, the root staying
 	private void updateMocap ()
 	{
 		if (!manmove.mocap.status) {
 			return;
 		}
-		manmove.mocap.t += Time.deltaTime * manmove.mocap.speed;
+		float k = 1.0f;	// how far through preresettime or resettime
+		if (mocapback || manmove.mocap.timer < manmove.mocap.preresettime) {
+			manmove.mocap.timer += Time.deltaTime;
+			k = Mathf.Min (manmove.mocap.timer / (mocapback ? manmove.mocap.resettime : manmove.mocap.preresettime), 1.0f);
+		} else {
+			manmove.mocap.t += Time.deltaTime * manmove.mocap.speed;
+		}
 		int more = mocapdb.getMotiondata (manmove.mocap.id, ref manmove.mocap.mdat, manmove.mocap.t, manmove.mocap.from, manmove.mocap.to, manmove.mocap.ydiff);
 		Node[] d = manmove.mocap.mdat.node;
 		bool[] ignored = manmove.mocap.jointignored;
@@ -480,7 +504,7 @@ public class ZActor : MonoBehaviour
 				mandata.node[j].rz = d[j].rz;
 			}
 		}
-		if (!ignored[0]) {
+		if (!ignored[0] && !mocapback) {
 			float h = info.initpose_hiplevel;
 			float dy = manmove.mocap.rystart - manmove.mocap.ry0;
 			Vector3 v = Quaternion.Euler (0.0f, dy, 0.0f) * new Vector3 (d[0].mx, 0.0f, d[0].mz) * (h * manmove.mocap.xzscale);
@@ -491,19 +515,47 @@ public class ZActor : MonoBehaviour
 			mandata.node[0].ry = d[0].ry + dy;
 			mandata.node[0].rz = d[0].rz;
 		}
-		if (more == 0) {
+		float w = mocapback ? 1.0f - k : k;
+		for (int j = mocapback ? 1 : 0; j < NODE && w < 1.0f; j++) {
+			if (!ignored[j]) {
+				mandata.node[j] = lerp (premocap[j], mandata.node[j], w);
+			}
+		}
+		if (mocapback) {
+			manmove.mocap.status = k < 1.0f;
+		} else if (more == 0) {
 			if (--manmove.mocap.repeat > 0) {
 				startMocap ();
 			} else {
-				manmove.mocap.status = false;
+				manmove.mocap.timer = 0.0f;
+				mocapback = manmove.mocap.resettime > 0.0f;
+				manmove.mocap.status = mocapback;
 			}
 		}
 	}
 
-	// locomotion: walk turns toward (x, z), then walks there
+	// a node from a (k 0) to b (k 1), its angles the shorter way
+	private static Node lerp (Node a, Node b, float k)
+	{
+		b.rx = a.rx + Mathf.DeltaAngle (a.rx, b.rx) * k;
+		b.ry = a.ry + Mathf.DeltaAngle (a.ry, b.ry) * k;
+		b.rz = a.rz + Mathf.DeltaAngle (a.rz, b.rz) * k;
+		b.mx = Mathf.Lerp (a.mx, b.mx, k);
+		b.my = Mathf.Lerp (a.my, b.my, k);
+		b.mz = Mathf.Lerp (a.mz, b.mz, k);
+		return b;
+	}
+
+	// locomotion: walk turns toward (x, z), then walks there; by steps it goes forward, or back (step < 0) facing the way it faced
 	public void Walk (int step, float speed, float stride, float raise, float updown, float bodyswing, float armswing, float headswing, float waistlevel, bool s, bool r, bool ud, bool bs, bool as_a, bool hs, bool ws)
 	{
-		Vector3 v = Quaternion.Euler (0.0f, mandata.node[0].ry, 0.0f) * Vector3.forward * (step * (s ? info.walk_stride : stride));
+		float l = s ? info.walk_stride : stride;
+		Vector3 v = Quaternion.Euler (0.0f, mandata.node[0].ry, 0.0f) * Vector3.forward * (step * l);
+		if (step < 0) {
+			steps (v, l, E_SMACHINE_LEGMOVE.LEFT, speed, raise, updown, bodyswing, armswing, headswing, waistlevel, r, ud, ws);
+			manmove.walk.status = true;
+			return;
+		}
 		Walk (mandata.node[0].mx + v.x, mandata.node[0].mz + v.z, speed, stride, raise, updown, bodyswing, armswing, headswing, waistlevel, s, r, ud, bs, as_a, hs, ws);
 	}
 
@@ -511,6 +563,7 @@ public class ZActor : MonoBehaviour
 	{
 		Vector3 v = new Vector3 (x - mandata.node[0].mx, 0.0f, z - mandata.node[0].mz);
 		Turn (Mathf.Atan2 (v.x, v.z) * Mathf.Rad2Deg, speed, string.Empty, string.Empty);
+		manmove.turn.wait = false;	// the walk's own wait holds the script
 		steps (v, s ? info.walk_stride : stride, E_SMACHINE_LEGMOVE.LEFT, speed, raise, updown, bodyswing, armswing, headswing, waistlevel, r, ud, ws);
 		manmove.walk.status = true;
 	}
@@ -875,6 +928,11 @@ public class ZActor : MonoBehaviour
 	public bool IsJump ()
 	{
 		return manmove.jump.status;
+	}
+
+	public bool IsTumble ()
+	{
+		return manmove.tumble.status;
 	}
 
 	public bool IsOpenmouth ()

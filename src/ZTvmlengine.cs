@@ -443,6 +443,11 @@ public class ZTvmlengine : MonoBehaviour
 				wait |= actor.IsOpenmouth ();
 			}
 
+			// tumble
+			if (actor.manmove.tumble.wait == true) {
+				wait |= actor.IsTumble ();
+			}
+
 			// posture
 			if (actor.manmove.pose.wait == true) {
 				wait |= actor.IsPose ();

@@ -56,6 +56,19 @@ public class ZActorLocomotionTests
 		Assert.Equal(0.0f, Bent("A", "RightArm"), 1);
 	}
 
+	// a walk's turn holds the script only through the walk's wait: D starts while B still turns toward its place
+	[Fact]
+	public void WalkWithoutWaitLetsTheNextLineRunDuringItsTurn()
+	{
+		bool? turning = null;
+		Play("character: turn(name=B, d=90)\ncharacter: walk(name=B, x=0.5, z=-1, wait=no)\ncharacter: walk(name=D, x=0.5, z=0.5)", () => {
+			if (turning == null && Quaternion.Angle(Quaternion.Euler(0.0f, 180.0f, 0.0f), T("D").rotation) > 0.5f) {
+				turning = GameObject.Find("B").GetComponent<ZActor>().IsTurn();
+			}
+		});
+		Assert.True(turning);
+	}
+
 	// B faces 180 from (-0.75, 0, 0); stop ends a walk of 10 steps at the step after 1.2 s (the third)
 	[Fact]
 	public void WalkByStepsGoesThatManyStridesAndStopHaltsIt()
@@ -68,6 +81,15 @@ public class ZActorLocomotionTests
 		Near(new Vector3(-0.75f, 0.0f, -1.5f), T("B").position);
 		Assert.False(GameObject.Find("B").GetComponent<ZActor>().IsWalk());
 		Assert.Equal(0.0f, Bent("B", "LeftUpLeg"), 1);
+	}
+
+	// A faces 180 from (-1.25, 0, 0): two strides back are toward +z
+	[Fact]
+	public void WalkByNegativeStepsGoesBackFacingTheSameWay()
+	{
+		Play("character: walk(name=A, step=-2, stride=0.3)");
+		Near(new Vector3(-1.25f, 0.0f, 0.6f), T("A").position);
+		Heading(180.0f, "A");
 	}
 
 	// C faces 180 from (-0.25, 0, 0): its right is -x; the right leg leads
@@ -112,7 +134,7 @@ public class ZActorLocomotionTests
 		Heading(90.0f, "E");
 	}
 
-	// the engine does not wait for a tumble: 30 degrees take 1/6 s
+	// 30 degrees take 1/6 s
 	[Fact]
 	public void TumbleTiltsTheBodyAndStandsItUp()
 	{
@@ -123,5 +145,13 @@ public class ZActorLocomotionTests
 		Play("character: tumble(name=F, rx=0, rz=0)");
 		PlayerLoop.Run(0.5f);
 		Heading(180.0f, "F");
+	}
+
+	// wait_tumble holds the script until the body is tilted
+	[Fact]
+	public void WaitTumbleHoldsTheScript()
+	{
+		Play("character: tumble(name=F, rx=30, wait=no)\ncharacter: wait_tumble(name=F)");
+		Assert.True(Quaternion.Angle(Quaternion.Euler(30.0f, 180.0f, 0.0f), T("F").rotation) < 0.5f, T("F").eulerAngles.ToString());
 	}
 }

@@ -38,4 +38,33 @@ public class ZActorPoseTests
 		Assert.Equal(50, dat.node[19].rx, 3); // relative: 40 + 10
 		Assert.Equal(5, dat.node[5].rx, 3); // only the joints not defined before
 	}
+
+	// a pose on Root moves the actor: D rises 5 cm in each type of move
+	[Theory]
+	[InlineData("")]
+	[InlineData("uniform")]
+	[InlineData("gravity")]
+	public void PoseOnRootMovesTheActor(string type)
+	{
+		ZTvmlengine engine = Script.Engine();
+		Script.Play(engine, "character: definepose(name=D, pose=up, joint=Root, my=0.05, relative=on)\n" +
+			"character: pose(name=D, pose=up, speed=0.5, type=" + type + ")");
+		Assert.InRange(GameObject.Find("D").transform.position.y, 0.049f, 0.051f);
+	}
+
+	// a pose's wait before it does not hold the lines after a sequencepose without wait
+	[Fact]
+	public void SequenceposeWithoutWaitDoesNotHoldTheScript()
+	{
+		ZTvmlengine engine = Script.Engine();
+		int frames = Script.Play(engine, "character: definepose(name=F, pose=p1, joint=Head, rx=20)\n" +
+			"character: definepose(name=F, pose=p2, joint=Head, rx=-20)\n" +
+			"character: definesequencepose(name=F, sequencepose=s, pose=p2, type=uniform)\n" +
+			"character: pose(name=F, pose=p1)\n" +
+			"character: sequencepose(name=F, sequencepose=s, wait=no)\n" +
+			"character: visible(name=F)\n" +
+			"character: visible(name=F)");
+		Assert.True(frames < 15, "frames " + frames);
+		Assert.True(GameObject.Find("F").GetComponent<ZActor>().IsSequencepose());
+	}
 }

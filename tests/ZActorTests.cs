@@ -129,32 +129,36 @@ public class ZActorTests
 		" JOINT Head\n {\n  OFFSET 0 40 0\n  CHANNELS 3 Zrotation Xrotation Yrotation\n }\n}\n" +
 		"MOTION\nFrames: 3\nFrame Time: 0.5\n0 50 0 0 0 0 0 0 0 0 30 0\n12.5 50 0 0 0 0 45 0 0 0 30 0\n25 50 0 0 0 0 90 0 0 0 30 0\n";
 
-	[Fact]
-	public void MocapMovesHipsAndArmAsTheFileSays()
+	// plays the script after opening m.bvh (BVH) as motion M
+	private static int PlayMocap(ZTvmlengine engine, string script, Action watch)
 	{
-		ZTvmlengine engine = Script.Engine();
 		string dir = Path.Combine(Path.GetTempPath(), "zactortests");
 		Directory.CreateDirectory(Path.Combine(dir, "Resources"));
 		File.WriteAllText(Path.Combine(dir, "Resources", "m.bvh"), BVH);
 		string data = Application.dataPath;
 		Application.dataPath = dir;
+		try {
+			return Script.Play(engine, "character: openmocap(motion=M, filename=m.bvh)\n" + script, watch);
+		} finally {
+			Application.dataPath = data;
+		}
+	}
+
+	[Fact]
+	public void MocapMovesHipsAndArmAsTheFileSays()
+	{
+		ZTvmlengine engine = Script.Engine();
 		Transform a = GameObject.Find("A").transform;
 		Vector3 start = a.position;
 		float half = 0.0f;
 		int n = 0;
-		int frames;
-		try {
-			frames = Script.Play(engine, "character: openmocap(motion=M, filename=m.bvh)\n" +
-				"character: mocap(name=A, motion=M, jointignored=Head)\n" +
-				"character: mocap(name=A, motion=none)", () => {
-					// the mocap starts on the second frame: half its time on the 31st
-					if (++n == 31) {
-						half = Bone("A", "LeftArm").localEulerAngles.z;
-					}
-				});
-		} finally {
-			Application.dataPath = data;
-		}
+		int frames = PlayMocap(engine, "character: mocap(name=A, motion=M, jointignored=Head)\n" +
+			"character: mocap(name=A, motion=none)", () => {
+				// the mocap starts on the second frame: half its time on the 31st
+				if (++n == 31) {
+					half = Bone("A", "LeftArm").localEulerAngles.z;
+				}
+			});
 		Assert.InRange(frames, 55, 70);
 		Assert.InRange(half, 40.0f, 50.0f);
 		Assert.True(Near(Bone("A", "LeftArm").localRotation, 0.0f, 0.0f, 90.0f));
@@ -162,5 +166,27 @@ public class ZActorTests
 		// half a hip height along the actor's x (it faces 180)
 		Vector3 moved = a.position - start;
 		Assert.True((moved - new Vector3(-0.104f, 0.0f, 0.0f)).magnitude < 0.001f, moved.ToString());
+	}
+
+	// the arm from the pose (60) into the first frame (0) in 1 s, the motion (to 90) in 1 s, back to 60 in 1 s; the hips stay
+	[Fact]
+	public void MocapGoesIntoItsFirstFrameAndBackToThePoseBefore()
+	{
+		ZTvmlengine engine = Script.Engine();
+		Transform a = GameObject.Find("A").transform;
+		float x = a.position.x;
+		float pre = 0.0f;
+		int n = 0;
+		int frames = PlayMocap(engine, "character: definepose(name=A, pose=up, joint=LeftUpperArm, rz=60)\n" +
+			"character: pose(name=A, pose=up)\n" +
+			"character: mocap(name=A, motion=M, preresettime=1, resettime=1)", () => {
+				if (++n == 35) {
+					pre = Bone("A", "LeftArm").localEulerAngles.z;
+				}
+			});
+		Assert.InRange(frames, 175, 190);
+		Assert.InRange(pre, 25.0f, 35.0f);
+		Assert.True(Near(Bone("A", "LeftArm").localRotation, 0.0f, 0.0f, 60.0f));
+		Assert.Equal(x - 0.104f, a.position.x, 3);
 	}
 }
