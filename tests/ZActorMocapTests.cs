@@ -57,6 +57,9 @@ Frame Time: 0.5
 		// past the end: the frame before `to`
 		Assert.Equal(0, db.getMotiondata(id, ref m, 9, 0, 3, false));
 		Assert.Equal(new[] { 2f, 4, 60 }, new[] { m.node[0].mx, m.node[0].my, m.node[10].rx });
+		// and y relative to the first frame with ydiff
+		Assert.Equal(0, db.getMotiondata(id, ref m, 9, 0, 3, true));
+		Assert.Equal(2f, m.node[0].my);
 		Directory.Delete(dir, true);
 	}
 }

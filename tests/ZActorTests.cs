@@ -47,9 +47,9 @@ public class ZActorTests
 		Assert.True(Near(a.rotation, 0.0f, 90.0f, 0.0f));
 		Assert.True(a.localScale == new Vector3(2.0f, 2.0f, 2.0f));
 		Assert.True(Near(Bone("A", "LeftArm").localRotation, 0.0f, 0.0f, 80.0f));
-		Assert.False(a.Find("Body").GetComponent<Renderer>().enabled);
+		Assert.False(Scene.Find(a, "Body").GetComponent<Renderer>().enabled);
 		Script.Play(engine, "character: visible(name=A, switch=on)");
-		Assert.True(a.Find("Body").GetComponent<Renderer>().enabled);
+		Assert.True(Scene.Find(a, "Body").GetComponent<Renderer>().enabled);
 	}
 
 	// A faces 180: to 270 the shorter way is to the right (y growing)

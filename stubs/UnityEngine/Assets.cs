@@ -96,11 +96,6 @@ namespace UnityEngine
 			return Load(path, typeof(Object));
 		}
 
-		public static T Load<T>(string path) where T : Object
-		{
-			return (T)Load(path, typeof(T));
-		}
-
 		// the first file named path.* under Resources that makes an asset of the type
 		public static Object Load(string path, Type systemTypeInstance)
 		{

@@ -81,10 +81,6 @@ namespace UnityEngine
 	{
 		public string name = string.Empty;
 
-		public GUIStyle()
-		{
-		}
-
 		public GUIStyle(string styleName)
 		{
 			name = styleName;

@@ -42,11 +42,6 @@ namespace UnityEngine
 			return !(a == b);
 		}
 
-		public static implicit operator bool(Object o)
-		{
-			return o != null;
-		}
-
 		public override bool Equals(object o)
 		{
 			return o is Object && this == (Object)o;
@@ -65,14 +60,7 @@ namespace UnityEngine
 
 	public enum HideFlags
 	{
-		None = 0,
 		HideInHierarchy = 1,
-		HideInInspector = 2,
-		DontSaveInEditor = 4,
-		NotEditable = 8,
-		DontSaveInBuild = 16,
-		DontUnloadUnusedAsset = 32,
-		DontSave = 52,
 		HideAndDontSave = 61
 	}
 
@@ -96,11 +84,6 @@ namespace UnityEngine
 		public Transform transform
 		{
 			get { return (Transform)components[0]; }
-		}
-
-		public GameObject gameObject
-		{
-			get { return this; }
 		}
 
 		public T AddComponent<T>() where T : Component
@@ -212,25 +195,9 @@ namespace UnityEngine
 			get { return gameObject.transform; }
 		}
 
-		public string tag
-		{
-			get { return gameObject.tag; }
-			set { gameObject.tag = value; }
-		}
-
 		public T GetComponent<T>()
 		{
 			return gameObject.GetComponent<T>();
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return gameObject.GetComponent(type);
-		}
-
-		public T GetComponentInChildren<T>()
-		{
-			return gameObject.GetComponentInChildren<T>();
 		}
 
 		public T[] GetComponentsInChildren<T>()
@@ -293,13 +260,6 @@ namespace UnityEngine
 			return co;
 		}
 
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine co in PlayerLoop.coroutines) {
-				if (co.routine == routine) co.done = true;
-			}
-		}
-
 		public void StopCoroutine(Coroutine routine)
 		{
 			if (routine != null) routine.done = true;
@@ -345,11 +305,6 @@ namespace UnityEngine
 		{
 			this.owner = owner;
 			this.routine = routine;
-		}
-
-		internal bool WaitsForEndOfFrame
-		{
-			get { return waitingFor is WaitForEndOfFrame; }
 		}
 
 		// whether what it yielded is over

@@ -46,7 +46,6 @@ namespace UnityEngine
 			}
 			Send("Update");
 			RunCoroutines(false);
-			Send("LateUpdate");
 			Event.current = Input.FrameEvent();
 			Send("OnGUI");
 			RunCoroutines(true);

@@ -15,7 +15,6 @@ namespace UnityEngine
 		public Transform parent
 		{
 			get { return parentTransform; }
-			set { SetParent(value, true); }
 		}
 
 		public void SetParent(Transform p, bool worldPositionStays = true)
@@ -31,32 +30,9 @@ namespace UnityEngine
 			}
 		}
 
-		public Transform root
-		{
-			get { return parentTransform == null ? this : parentTransform.root; }
-		}
-
 		public IEnumerator GetEnumerator()
 		{
 			return children.ToArray().GetEnumerator();
-		}
-
-		// a child by name, or by a path of names "a/b"
-		public Transform Find(string n)
-		{
-			Transform t = this;
-			foreach (string part in n.Split('/')) {
-				Transform found = null;
-				foreach (Transform c in t.children) {
-					if (c.name == part) {
-						found = c;
-						break;
-					}
-				}
-				if (found == null) return null;
-				t = found;
-			}
-			return t;
 		}
 
 		public Vector3 position
@@ -74,7 +50,6 @@ namespace UnityEngine
 		public Vector3 eulerAngles
 		{
 			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 localEulerAngles
@@ -88,16 +63,6 @@ namespace UnityEngine
 			get { return rotation * Vector3.forward; }
 		}
 
-		public Vector3 right
-		{
-			get { return rotation * Vector3.right; }
-		}
-
-		public Vector3 up
-		{
-			get { return rotation * Vector3.up; }
-		}
-
 		public Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 v = localPosition + localRotation * Vector3.Scale(localScale, p);
@@ -109,11 +74,6 @@ namespace UnityEngine
 			Vector3 v = parentTransform == null ? p : parentTransform.InverseTransformPoint(p);
 			v = Quaternion.Inverse(localRotation) * (v - localPosition);
 			return new Vector3(v.x / localScale.x, v.y / localScale.y, v.z / localScale.z);
-		}
-
-		public Vector3 TransformDirection(Vector3 d)
-		{
-			return rotation * d;
 		}
 
 		public Vector3 InverseTransformDirection(Vector3 d)
@@ -130,11 +90,5 @@ namespace UnityEngine
 		public void LookAt(Vector3 worldPosition)
 		{
 			LookAt(worldPosition, Vector3.up);
-		}
-
-		public void LookAt(Transform target)
-		{
-			LookAt(target.position, Vector3.up);
-		}
-	}
+		}	}
 }
