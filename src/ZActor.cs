@@ -546,17 +546,13 @@ public class ZActor : MonoBehaviour
 		return b;
 	}
 
-	// locomotion: walk turns toward (x, z), then walks there; by steps it goes forward, or back (step < 0) facing the way it faced
+	// locomotion: walk turns toward (x, z), then walks there; by steps it goes forward, or back (step < 0), facing the way it faces
 	public void Walk (int step, float speed, float stride, float raise, float updown, float bodyswing, float armswing, float headswing, float waistlevel, bool s, bool r, bool ud, bool bs, bool as_a, bool hs, bool ws)
 	{
 		float l = s ? info.walk_stride : stride;
 		Vector3 v = Quaternion.Euler (0.0f, mandata.node[0].ry, 0.0f) * Vector3.forward * (step * l);
-		if (step < 0) {
-			steps (v, l, E_SMACHINE_LEGMOVE.LEFT, speed, raise, updown, bodyswing, armswing, headswing, waistlevel, r, ud, ws);
-			manmove.walk.status = true;
-			return;
-		}
-		Walk (mandata.node[0].mx + v.x, mandata.node[0].mz + v.z, speed, stride, raise, updown, bodyswing, armswing, headswing, waistlevel, s, r, ud, bs, as_a, hs, ws);
+		steps (v, l, E_SMACHINE_LEGMOVE.LEFT, speed, raise, updown, bodyswing, armswing, headswing, waistlevel, r, ud, ws);
+		manmove.walk.status = true;
 	}
 
 	public void Walk (float x, float z, float speed, float stride, float raise, float updown, float bodyswing, float armswing, float headswing, float waistlevel, bool s, bool r, bool ud, bool bs, bool as_a, bool hs, bool ws)
