@@ -261,7 +261,7 @@ public class bbsconv2ch : MonoBehaviour {
 
 	IEnumerator secarcconv(string url) {
 		string html = string.Empty;
-		if(!url.StartsWith("http://")) {
+		if(!url.StartsWith("http://") && !url.StartsWith("https://")) {
 
 
 			if(url.StartsWith("file:///")) {
@@ -419,6 +419,11 @@ public class bbsconv2ch : MonoBehaviour {
 			}
 			final = j;
 		}
+		if(final >= numthr) {
+			tvmlscriptmessage = tvmlscriptaux + "character:talk(name=A, text=\"50レスを超えるスレッドが無いみたいです\")\n";
+			flagGoDefaultPlay = true;
+			yield break;
+		}
 
 		sureurl = "http://hayabusa3.2ch.sc/test/read.cgi/news/" + surenum[final] + "/";
 
@@ -452,10 +457,17 @@ public class bbsconv2ch : MonoBehaviour {
 		System.Xml.XmlReaderSettings xmlsettings = new System.Xml.XmlReaderSettings();
 		xmlsettings.XmlResolver = null;
 		System.Xml.XmlReader xr = System.Xml.XmlReader.Create(sr, xmlsettings);
-		appSettings = (Settings)serializer.Deserialize(xr);
-		//ファイルを閉じる
-		xr.Close();
-		sr.Close();
+		try {
+			appSettings = (Settings)serializer.Deserialize(xr);
+		}
+		catch(InvalidOperationException) {
+			//壊れたファイルは読まず、初期値のまま
+		}
+		finally {
+			//ファイルを閉じる
+			xr.Close();
+			sr.Close();
+		}
 
 	}
 

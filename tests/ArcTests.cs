@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 public class ArcTests
@@ -47,5 +48,21 @@ public class ArcTests
 	{
 		Assert.Equal("ERROR", new DLLArc.Arc().conv(Page("1", "2", "3", "4")));
 		Assert.NotEqual("ERROR", new DLLArc.Arc().conv(Page("1", "2", "3", "4", "5")));
+	}
+
+	[Fact]
+	public void QuotesAndLineBreaksStayInTheTextTheParserReads()
+	{
+		string page = Page("ゼロ", "彼は\"はい\"と言った", "<subtitle>\"字幕\"</subtitle>本文", "三", "四")
+			.Replace("テストスレ", "\"新\"\nスレ");
+		ZParser parser = new GameObject().AddComponent<ZParser>();
+		Doit[] doits = new DLLArc.Arc().conv(page).Split('\n').Select(parser.Parser).Where(d => d != null).ToArray();
+		System.Func<Doit, string, string> get = (d, name) => d.parameter.Single(p => p.name == name).cval;
+
+		Doit[] talks = doits.Where(d => d.commandname == "talk").ToArray();
+		Assert.Equal(new[] { "スレタイは", "＂新＂スレ", "＂新＂スレ", "＂新＂スレ", "＂新＂スレ", "＂新＂スレ", "＂新＂スレ", "です",
+			"彼は＂はい＂と言った", "本文", "三", "四" }, talks.Select(d => get(d, "text")));
+		Assert.Equal("＂字幕＂", get(talks[9], "caption"));
+		Assert.Equal("<font r='0.7' g='0.0' b='0.0' size='60%'>＂新＂スレ</font>", get(doits.Single(d => d.commandname == "settext"), "text"));
 	}
 }

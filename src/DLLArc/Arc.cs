@@ -23,7 +23,7 @@ namespace DLLArc
 
 			// <title>タイトル・スレ数表示部分を抽出
 			Match match = Regex.Match(txt, @"<title>(.*?)</title>",RegexOptions.Singleline | RegexOptions.IgnoreCase);
-			title= match.Groups[1].Value;
+			title= tvmlText(match.Groups[1].Value);
 
 
 			MatchCollection mc = Regex.Matches(txt, @"<dd>(.*?)<dt>", RegexOptions.Singleline | RegexOptions.IgnoreCase);
@@ -266,11 +266,11 @@ namespace DLLArc
 									rep = new Regex(@"<subtitle>(.*?)</subtitle>");
 									text1 = rep.Replace(text1, string.Empty);
 
-									flowtextsum = flowtextsum + "character: talk(name=" + controlChar + ", text=\"" + text1 + "\", caption=\""+ text2 +"\")" + "\n";
+									flowtextsum = flowtextsum + "character: talk(name=" + controlChar + ", text=\"" + tvmlText(text1) + "\", caption=\""+ tvmlText(text2) +"\")" + "\n";
 								}
 								else
 								{
-									flowtextsum = flowtextsum + "character: talk(name=" + controlChar + ", text=\"" + text1 + "\")" + "\n";
+									flowtextsum = flowtextsum + "character: talk(name=" + controlChar + ", text=\"" + tvmlText(text1) + "\")" + "\n";
 								}
 							}
 							else
@@ -287,6 +287,11 @@ namespace DLLArc
 
 			return mokuevent;
 
+		}
+
+		//! <TVMLの"～"に入れる文字列: "は全角の＂に、改行(行の区切り)は取る>
+		private string tvmlText(string text){
+			return text.Replace("\"", "＂").Replace("\n", string.Empty);
 		}
 
 		private bool isAsciiArt(string text){
