@@ -137,7 +137,7 @@ public class ZActor : MonoBehaviour
 		tts.SetVoice (voicetype, speed, level, lpf);
 	}
 
-	// ZTts is not updated while paused: it would take the stopped source for the speech's end
+	// ZTts is not updated while paused: it would take the paused source for the speech's end
 	public void pauseTTS ()
 	{
 		tts.enabled = false;
@@ -164,7 +164,7 @@ public class ZActor : MonoBehaviour
 		if (m.lipsync_jaw_move) {
 			manmove.talk.jaw = manmove.talk.lipsync * m.lipsync_jaw;
 			if (Mathf.Abs (manmove.talk.jaw) > Mathf.Abs (m.lipsync_jaw_limit)) {
-				manmove.talk.jaw = m.lipsync_jaw_limit;
+				manmove.talk.jaw = Mathf.Sign (manmove.talk.jaw) * Mathf.Abs (m.lipsync_jaw_limit);
 			}
 			manmove.talk.jaw *= Mathf.Rad2Deg;
 		}

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.IO;
+using System.Globalization;
 using System.Collections;
 
 /// <summary>
@@ -334,9 +335,9 @@ public float getTotaltime(int id, int from, int to) {
 							str.Trim();
 							split2 = str.Split(new char[]{' ','\t'},StringSplitOptions.RemoveEmptyEntries);
 
-							bvhjoint[bvhnode].offx=float.Parse(split2[1]);
-							bvhjoint[bvhnode].offy=float.Parse(split2[2]);
-							bvhjoint[bvhnode].offz=float.Parse(split2[3]);
+							bvhjoint[bvhnode].offx=float.Parse(split2[1], CultureInfo.InvariantCulture);
+							bvhjoint[bvhnode].offy=float.Parse(split2[2], CultureInfo.InvariantCulture);
+							bvhjoint[bvhnode].offz=float.Parse(split2[3], CultureInfo.InvariantCulture);
 							
 							if(bvhjoint[bvhnode].name=="LeftHip"){
 								mscale-=bvhjoint[bvhnode].offy;
@@ -442,7 +443,7 @@ public float getTotaltime(int id, int from, int to) {
 						str=str.Substring(11);
 						str.Trim();
 						
-						((mocapDb)mocapdb[id]).m_FrameTime=float.Parse(str);
+						((mocapDb)mocapdb[id]).m_FrameTime=float.Parse(str, CultureInfo.InvariantCulture);
 						
 						// モーションのフレームデータを読み取るフラグを立てる
 						loaddataflag=1;
@@ -462,17 +463,17 @@ public float getTotaltime(int id, int from, int to) {
 								for(k=0; k<bvhjoint[j].numchannels; k++) {
 									if(i!=-1){
 										if(bvhjoint[j].channels[k]==0){
-											((mocapDb)mocapdb[id]).m_pData[cntframe].node[i].mx=float.Parse(split2[cntnode])/mscale;
+											((mocapDb)mocapdb[id]).m_pData[cntframe].node[i].mx=float.Parse(split2[cntnode], CultureInfo.InvariantCulture)/mscale;
 										}else if(bvhjoint[j].channels[k]==1){
-											((mocapDb)mocapdb[id]).m_pData[cntframe].node[i].my=float.Parse(split2[cntnode])/mscale;
+											((mocapDb)mocapdb[id]).m_pData[cntframe].node[i].my=float.Parse(split2[cntnode], CultureInfo.InvariantCulture)/mscale;
 										}else if(bvhjoint[j].channels[k]==2){
-											((mocapDb)mocapdb[id]).m_pData[cntframe].node[i].mz=float.Parse(split2[cntnode])/mscale;
+											((mocapDb)mocapdb[id]).m_pData[cntframe].node[i].mz=float.Parse(split2[cntnode], CultureInfo.InvariantCulture)/mscale;
 										}else if(bvhjoint[j].channels[k]==3){
-											((mocapDb)mocapdb[id]).m_pData[cntframe].node[i].rx=float.Parse(split2[cntnode]);
+											((mocapDb)mocapdb[id]).m_pData[cntframe].node[i].rx=float.Parse(split2[cntnode], CultureInfo.InvariantCulture);
 										}else if(bvhjoint[j].channels[k]==4){
-											((mocapDb)mocapdb[id]).m_pData[cntframe].node[i].ry=float.Parse(split2[cntnode]);
+											((mocapDb)mocapdb[id]).m_pData[cntframe].node[i].ry=float.Parse(split2[cntnode], CultureInfo.InvariantCulture);
 										}else if(bvhjoint[j].channels[k]==5){
-											((mocapDb)mocapdb[id]).m_pData[cntframe].node[i].rz=float.Parse(split2[cntnode]);
+											((mocapDb)mocapdb[id]).m_pData[cntframe].node[i].rz=float.Parse(split2[cntnode], CultureInfo.InvariantCulture);
 										}
 									}
 									cntnode++;

@@ -259,7 +259,7 @@ public class ZActorPose : MonoBehaviour {
 		((poseDb)posedb[id]).fmz[ROOTNODE] = 0;
 		((poseDb)posedb[id]).frelative[ROOTNODE] = false;
 
-		for (int i = 0;i <= JOINT_NUM;i++)
+		for (int i = 1;i <= JOINT_NUM;i++)
 		{
 			((poseDb)posedb[id]).flag[i] = 1;
 			((poseDb)posedb[id]).frx[i] = 1;
@@ -522,6 +522,7 @@ public class ZActorPose : MonoBehaviour {
 		bool move;
       float mul1 = speed;
       move = false;
+      if (mul1 > 1.0f) mul1 = 1.0f;
 
 		if (((poseDb)posedb[id]).flag[ROOTNODE] == ENABLE){
 		  move = true;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 // sound: play, level, fade of a WAV file on its own AudioSource
 public class ZSound : MonoBehaviour
@@ -100,9 +101,9 @@ public class ZSound : MonoBehaviour
 	private float toVolume(string level)
 	{
 		if (level.EndsWith("%")) {
-			return float.Parse(level.TrimEnd('%')) / 100.0f;
+			return float.Parse(level.TrimEnd('%'), CultureInfo.InvariantCulture) / 100.0f;
 		}
-		return Mathf.Pow(10.0f, float.Parse(level.Replace("dB", "")) / 20.0f);
+		return Mathf.Pow(10.0f, float.Parse(level.Replace("dB", ""), CultureInfo.InvariantCulture) / 20.0f);
 	}
 
 	public bool IsPlay()

@@ -218,6 +218,7 @@ public class ZTts : MonoBehaviour {
 		
 		AudioClip AqClip = AudioClip.Create("speech", wav.SampleCount, 1, wav.Frequency, false, false);
 		AqClip.SetData(wav.LeftChannel, 0);
+		if( Source01.clip != null ) DestroyImmediate(Source01.clip, false);
 		Source01.clip = AqClip;
 		Source01.Play();
 		
@@ -272,14 +273,14 @@ public class ZTts : MonoBehaviour {
 	public void Pause ()
 	{
 		if( Source01 != null ){
-			Source01.Stop();
+			Source01.Pause();
 		}
 	}
 	//resume
 	public void Resume ()
 	{
 		if( Source01 != null ){
-			Source01.Play();
+			Source01.UnPause();
 		}
 	}
 

@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Text;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -176,12 +178,20 @@ public class EnginePartsTests
 	[Theory]
 	[InlineData("50%", 0.5)]
 	[InlineData("-20", 0.1)]
+	[InlineData("2.5%", 0.025)]
 	public void SoundLevels(string level, float volume)
 	{
 		PlayerLoop.Reset();
 		SoundFolder();
 		ZSound s = new GameObject().AddComponent<ZSoundDB>().AddSound("beep", "beep");
-		s.Level(level);
+		// read alike where the decimal mark is a comma
+		CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+		try {
+			Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+			s.Level(level);
+		} finally {
+			Thread.CurrentThread.CurrentCulture = culture;
+		}
 		Assert.Equal(volume, GameObject.Find("beep").GetComponent<AudioSource>().volume, 3);
 	}
 

@@ -77,10 +77,11 @@ public class ZActorGestureTests
 		Assert.Equal(0.0f, Bent("Spine") + Mathf.Abs(Bent("Head")), 3);
 	}
 
-	// the engine's pause holds the speech, play goes on with it
+	// the engine's pause holds the speech, play goes on with it from where it was
 	[Fact]
 	public void PausedTalkGoesOnToItsEnd()
 	{
+		int whole = Script.Play(engine, TALK);
 		engine.playScript(TALK);
 		PlayerLoop.Run(0.5f);
 		ZActor actor = GameObject.Find("A").GetComponent<ZActor>();
@@ -89,7 +90,7 @@ public class ZActorGestureTests
 		Assert.True(actor.IsTalk() && engine.getStatusPlay());
 		engine.play();
 		float open = 0.0f;
-		Play(null, () => open = Mathf.Max(open, Bent("Jaw")));
-		Assert.True(open > 0.2f && !actor.IsTalk(), "jaw " + open);
+		int rest = Script.Play(engine, null, () => open = Mathf.Max(open, Bent("Jaw")));
+		Assert.True(open > 0.2f && !actor.IsTalk() && rest < whole - 20, "jaw " + open + ", frames " + rest + " of " + whole);
 	}
 }

@@ -1,4 +1,6 @@
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -12,7 +14,7 @@ ROOT Hips
 	CHANNELS 6 Xposition Yposition Zposition Zrotation Xrotation Yrotation
 	JOINT LeftHip
 	{
-		OFFSET 0 -20 0
+		OFFSET 0 -20.0 0
 		CHANNELS 3 Zrotation Xrotation Yrotation
 		End Site
 		{
@@ -39,7 +41,14 @@ Frame Time: 0.5
 		ZActorMocap db = new GameObject().AddComponent<ZActorMocap>();
 
 		Assert.Equal(-1, db.Openmocap("none", "none.bvh"));
-		Assert.Equal(0, db.Openmocap("walk", "walk.bvh"));
+		// read alike where the decimal mark is a comma
+		CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+		try {
+			Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+			Assert.Equal(0, db.Openmocap("walk", "walk.bvh"));
+		} finally {
+			Thread.CurrentThread.CurrentCulture = culture;
+		}
 		int id = db.getMocapID("walk");
 		Assert.Equal(3, db.getFrameCount(id));
 		Assert.Equal(1.5f, db.getTotaltime(id, 0, -1), 4);

@@ -38,6 +38,7 @@ namespace UnityEngine
 		private AudioClip playing;
 		private float position;
 		private float startTime = -1.0f;
+		private bool paused;
 
 		public AudioClip clip { get; set; }
 
@@ -52,20 +53,36 @@ namespace UnityEngine
 			get { return startTime >= 0.0f && playing == clip && clip != null && Time.time - startTime < clip.length; }
 		}
 
-		// plays the clip from the start, or on from where Stop left the same clip
+		// plays the clip from the start, or on from where Pause left the same clip
 		public void Play()
 		{
-			if (playing != clip || isPlaying) position = 0.0f;
-			if (clip != null && position >= clip.length) position = 0.0f;
+			if (playing != clip || !paused) position = 0.0f;
 			playing = clip;
+			paused = false;
 			startTime = Time.time - position;
 		}
 
-		// unlike Unity's, keeps the position: ZTts pauses with Stop and resumes with Play
+		// stops and rewinds
 		public void Stop()
 		{
-			position = time;
+			position = 0.0f;
+			paused = false;
 			startTime = -1.0f;
+		}
+
+		// holds the play position; isPlaying is false until UnPause
+		public void Pause()
+		{
+			if (!isPlaying) return;
+			position = time;
+			paused = true;
+			startTime = -1.0f;
+		}
+
+		// plays on from where Pause left the clip; nothing if it isn't paused
+		public void UnPause()
+		{
+			if (paused) Play();
 		}
 	}
 
