@@ -63,7 +63,7 @@ public class TDrawing : MonoBehaviour {
 	public float X = 0;
 	public float Y = 0;
 
-	private Texture2D BaseTexture = (Texture2D)Resources.Load("Draw/clear");
+	private Texture2D BaseTexture;
 
 	private Coroutine moveCoroutine;
 
@@ -123,6 +123,7 @@ public class TDrawing : MonoBehaviour {
 		//Generate object
 		DrawingInstance = new GameObject(DA.name);
 		DrawingInstance.AddComponent<GUITexture>();
+		BaseTexture = (Texture2D)Resources.Load("Draw/clear");
 		DrawingInstance.GetComponent<GUITexture>().texture = BaseTexture;
 
 		if(LayerMask.LayerToName(0) != layername){
@@ -361,6 +362,7 @@ public class TDrawing : MonoBehaviour {
 
 	//command:move
 	public void Move(string X, string Y, float Speed, bool SkipScript){
+        Stop(); // a new move takes the place of the one under way
         this.moveStatus = true;
         this.moveCoroutine = this.StartCoroutine(MoveObject(X, Y, Speed, SkipScript));
 	}
@@ -464,6 +466,10 @@ public class TDrawing : MonoBehaviour {
 			MoveXPixel = Mathf.RoundToInt(TargetX)/Speed;
 			MoveYPixel = Mathf.RoundToInt(TargetY)/Speed;
 		}
+
+		//Under half a pixel to go: there already
+		if(MoveXPixel == 0) XIsFinished = true;
+		if(MoveYPixel == 0) YIsFinished = true;
 
 		if(XCenter < ResultX) IncreaseXPoint = true;
 		if(YCenter < ResultY) IncreaseYPoint = true;

@@ -60,9 +60,12 @@ public class TLoadTextures : MonoBehaviour {
 					StartCoroutine(LoadMovieTextureFromURL(m_filepath));
 					break;
 				default:
+					movietextureloaderror = 1;
 					break;
 			}
 		}
+		else
+			movietextureloaderror = 1;
 		while(m_movieTexture == null && movietextureloaderror == 0)
 			yield return 0;
 	}
@@ -141,9 +144,12 @@ public class TLoadTextures : MonoBehaviour {
 					StartCoroutine(LoadImageTextureFromURL(m_filepath));
 					break;
 				default:
+					textureloaderror = 1;
 					break;
 			}
 		}
+		else
+			textureloaderror = 1;
 		//while texture is not load over
 		while(m_texture == null && textureloaderror == 0)
 			yield return 0;
@@ -181,5 +187,6 @@ public class TLoadTextures : MonoBehaviour {
 			TError.Log(gameObject,m_www.error);
             textureloaderror = 1;
 		}
+		m_www.Dispose();
 	}
 }

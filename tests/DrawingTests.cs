@@ -2,6 +2,7 @@ using System.Collections;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 using Color = UnityEngine.Color;
@@ -54,11 +55,14 @@ public class DrawingTests
 		Assert.True(Inset("box").enabled && Inset("txt").enabled && t.enabled);
 		Play("drawing:display(name=box, switch=off)");
 		Assert.False(Inset("box").enabled || Inset("txt").enabled || t.enabled || b.enabled);
+		Play("drawing:settext(name=br, text=\"<br>A<br>B\")");
+		Assert.Equal("\nA\nB", Text("br").text);
 	}
 
 	// x, y, width and height in % of the screen (a plain number too); refmode says which point of the box they give
 	[Theory]
 	[InlineData("x=0%, y=0%, width=%, height=10%", 0, 324, 1280, 72)]
+	[InlineData("x=0%, y=0%, width=, height=10%", 640, 324, 0, 72)]
 	[InlineData("x=-50%, y=50%, width=10, height=10, refmode=topleft", 0, 648, 128, 72)]
 	[InlineData("x=50%, y=-50%, width=10%, height=10%, refmode=bottomright", 1152, 0, 128, 72)]
 	public void OpenbasePlacesByRefmode(string args, float x, float y, float w, float h)
@@ -93,6 +97,17 @@ public class DrawingTests
 		Assert.Equal(lines, t.text.Split('\n').Length);
 		Assert.Equal(60, t.text.Replace("\n", "").Length);
 		Assert.True(t.GetScreenRect().width <= 256);
+	}
+
+	// an empty text to fit; lines in a box lower than the padding
+	[Theory]
+	[InlineData("fit", "10%", "")]
+	[InlineData("fitreturn", "2%", "AAAAAAAAAAAAAAAAAAAAAAAAA")]
+	public void OvertextEnds(string overtext, string height, string text)
+	{
+		Assert.True(Task.Run(() => Play("drawing:settext(name=txt, x=0%, y=0%, width=20%, height=" + height +
+			", overtext=" + overtext + ", text=\"<font size='20'>" + text + "</font>\")")).Wait(10000));
+		Assert.InRange(Text("txt").fontSize, 1, 20);
 	}
 
 	[Fact]
@@ -155,7 +170,7 @@ public class DrawingTests
 		Assert.Equal(1.0f, Text("txt").material.color.a);
 	}
 
-	// t2 made again and t1 deleted: t2 moves once with the box and hides with it
+	// t2 made again and t1 deleted: t2 moves once with the box and hides with it, and stays on the box made again
 	[Fact]
 	public void DeleteInsideABaseLeavesTheOthers()
 	{
@@ -164,6 +179,10 @@ public class DrawingTests
 			"drawing:move(name=box, x=20%, y=10%, speed=1)\ndrawing:display(name=box, switch=off)");
 		Assert.Equal(Inset("box").pixelInset, Inset("t2").pixelInset);
 		Assert.False(Inset("t2").enabled || Text("t2").enabled);
+		Play(Box + "drawing:settext(name=t3, height=1%, text=C)\ndrawing:settext(name=t3, height=1%, text=C)");
+		engine.setPlayerViewPortRect(0, 0, 1, 1);
+		Assert.Equal(Inset("box").pixelInset, Inset("t2").pixelInset);
+		Assert.True(ZTvmlengine.drawingdb.Search("t3").DrawingInstance != null);
 	}
 
 	[Fact]
@@ -172,6 +191,8 @@ public class DrawingTests
 		Play(Box + "drawing:move(name=box, y=-20%)");
 		Assert.Equal(384, Inset("box").pixelInset.center.x);
 		Assert.InRange(Inset("box").pixelInset.center.y, 208, 216);
+		Play("drawing:move(name=box, x=-19.97%)");
+		Assert.Equal(384, Inset("box").pixelInset.center.x);
 	}
 
 	[Fact]

@@ -15,11 +15,11 @@ namespace DrawingHelper {
 
             // 넓이와 높이 무조건 숫자 처리
             if( !float.TryParse( Width, out ResultWidth ) ) {
-                tmpWidth = Width.Substring( 0, Width.IndexOf( '%' ) );
+                tmpWidth = Width.Split( '%' )[ 0 ];
                 float.TryParse( tmpWidth, out ResultWidth );
             }
             if( !float.TryParse( Height, out ResultHeight ) ) {
-                tmpHeight = Height.Substring( 0, Height.IndexOf( '%' ) );
+                tmpHeight = Height.Split( '%' )[ 0 ];
                 float.TryParse( tmpHeight, out ResultHeight );
             }
             // X 개체 높이와 넓이 설정
@@ -71,11 +71,11 @@ namespace DrawingHelper {
             if( DrawingText.GetComponent<GUIText>().fontSize == 0 )
                 DrawingText.GetComponent<GUIText>().fontSize = GetFontSize( null, DrawingInstance.GetComponent<GUITexture>().pixelInset.height );
             // fit이 있을 경우 Font Size를 증감하여 한 줄에 맞춤.
-            if( OverText == "fit" ) {
+            if( OverText == "fit" && DrawingText.GetComponent<GUIText>().text.Trim() != "" ) {
                 // 필요 Font Size를 찾아서 Font Size가 영역보다 작으면 Font Size를 1씩 증가시킴.
                 while( DrawingText.GetComponent<GUIText>().GetScreenRect().width < DrawingInstance.GetComponent<GUITexture>().pixelInset.width - bPadding ) DrawingText.GetComponent<GUIText>().fontSize++;
                 // 필요 Font Size를 찾아서 Font Size가 영역보다 크면 Font Size를 1씩 감소시킴.
-                while( DrawingText.GetComponent<GUIText>().GetScreenRect().width > DrawingInstance.GetComponent<GUITexture>().pixelInset.width + bPadding ) DrawingText.GetComponent<GUIText>().fontSize--;
+                while( DrawingText.GetComponent<GUIText>().GetScreenRect().width > DrawingInstance.GetComponent<GUITexture>().pixelInset.width + bPadding && DrawingText.GetComponent<GUIText>().fontSize > 1 ) DrawingText.GetComponent<GUIText>().fontSize--;
             // flowreturn는 한 줄에 Text의 Text에 문자 하나, 문자하나에 개행을 추가 해줌. 여기서도 Text의 Font Size는 기본값으로.
             } 
             if( OverText == "flowreturn" ) {
@@ -124,7 +124,7 @@ namespace DrawingHelper {
                 // Text의 영역이 DrawingInstance의 영역보다 크면 Font Size를 1씩 감소.
                 if( DrawingText.GetComponent<GUIText>().GetScreenRect().height > DrawingInstance.GetComponent<GUITexture>().pixelInset.height )
                     // Text의 영역이 Font Size가 조절되어 DrawingInstance의 영역과 같거나 작으면 종료.
-                    while( DrawingText.GetComponent<GUIText>().GetScreenRect().height > DrawingInstance.GetComponent<GUITexture>().pixelInset.height - bPadding ) DrawingText.GetComponent<GUIText>().fontSize--;
+                    while( DrawingText.GetComponent<GUIText>().GetScreenRect().height > DrawingInstance.GetComponent<GUITexture>().pixelInset.height - bPadding && DrawingText.GetComponent<GUIText>().fontSize > 1 ) DrawingText.GetComponent<GUIText>().fontSize--;
             }
             // Font Size 오류 시 기본 설정
             if( DrawingText.GetComponent<GUIText>().fontSize <= 0 ) {
@@ -281,6 +281,7 @@ namespace DrawingHelper {
                         if( key == "r" ) {
                             float tmpColor = 0;
                             float.TryParse( value, out tmpColor );
+                            if( tmpColor > 1 ) tmpColor = 1;
                             tmpColor = 255 * tmpColor / 1;
                             R = ( byte )tmpColor;
                             BorderColor = new Color32( R, G, B, 225 );
@@ -288,6 +289,7 @@ namespace DrawingHelper {
                         if( key == "g" ) {
                             float tmpColor = 0;
                             float.TryParse( value, out tmpColor );
+                            if( tmpColor > 1 ) tmpColor = 1;
                             tmpColor = 255 * tmpColor / 1;
                             G = ( byte )tmpColor;
                             BorderColor = new Color32( R, G, B, 225 );
@@ -295,6 +297,7 @@ namespace DrawingHelper {
                         if( key == "b" ) {
                             float tmpColor = 0;
                             float.TryParse( value, out tmpColor );
+                            if( tmpColor > 1 ) tmpColor = 1;
                             tmpColor = 255 * tmpColor / 1;
                             B = ( byte )tmpColor;
                             BorderColor = new Color32( R, G, B, 225 );
@@ -563,12 +566,12 @@ namespace DrawingHelper {
 
             // <br> </br>은 무조건 Text의 개행으로 바꿈.
             string[] tmpStr = { "<br>" };
-            int Count = TextWithString.Split( tmpStr, StringSplitOptions.RemoveEmptyEntries ).Length - 1;
+            int Count = TextWithString.Split( tmpStr, StringSplitOptions.None ).Length - 1;
             if( Count > 0 ) {
                 for( int i = 0; i < Count; i++ ) {
                     if( ( nPos = TextWithString.IndexOf( "<br>" ) ) != -1 ) {
                         TextWithString = TextWithString.Remove( nPos, 4 ); TextWithString = TextWithString.Insert( nPos, "\n" );
-                        nPos = TextWithString.IndexOf( "</br>" ); TextWithString = TextWithString.Remove( nPos, 5 );
+                        if( ( nPos = TextWithString.IndexOf( "</br>" ) ) != -1 ) TextWithString = TextWithString.Remove( nPos, 5 );
                     }
                 }
             }

@@ -213,7 +213,7 @@ public class TDrawingDB : MonoBehaviour
                 if (item.Type == DRAWING_TYPE.SETTEXT)
                 {
                     DestroyImmediate(item.DrawingText);
-                    if (item.BorderObjects.Count > 0)
+                    if (item.BorderObjects != null && item.BorderObjects.Count > 0)
                     {
                         foreach (GameObject obj in item.BorderObjects)
                         {
@@ -226,6 +226,7 @@ public class TDrawingDB : MonoBehaviour
                 {
                     item.Parent.ChildList.Remove(DrawingName);
                 }
+                DestroyImmediate(item);
                 DrawingServer.RemoveAt(index);
             }
         }
@@ -286,6 +287,15 @@ public class TDrawingDB : MonoBehaviour
         CheckDuplicatedName(Name);
         NewDrawingByTVML = TDrawingGenerator.AddComponent<TDrawing>().Initialize(DrawingAttribute, _Parent,_layername);
         NewDrawingByTVML.drawingdb = this;
+        // the children of a drawing made again go on with the new one
+        foreach (TDrawing item in DrawingServer)
+        {
+            if (item.DA.parent == Name)
+            {
+                item.Parent = NewDrawingByTVML;
+                NewDrawingByTVML.ChildList.Add(item.Name);
+            }
+        }
 		
 		if (!NewDrawingByTVML.IsChild) {
 			LayerArranger(NewDrawingByTVML.Name, NewDrawingByTVML.LayerID);
@@ -319,7 +329,7 @@ public class TDrawingDB : MonoBehaviour
                         if (CurrentDrawing.Type == DRAWING_TYPE.SETTEXT)
                         {
                             CurrentDrawing.DrawingText.transform.position = new Vector3(0, 0, CurrentDrawing.DrawingText.transform.position.z + 1);
-                            if (CurrentDrawing.BorderObjects.Count > 0)
+                            if (CurrentDrawing.BorderObjects != null && CurrentDrawing.BorderObjects.Count > 0)
                             {
                                 foreach (GameObject item in CurrentDrawing.BorderObjects)
                                 {
@@ -337,7 +347,7 @@ public class TDrawingDB : MonoBehaviour
                                 if (CurrentDrawing.Type == DRAWING_TYPE.SETTEXT)
                                 {
                                     CurrentDrawing.DrawingText.transform.position = new Vector3(0, 0, CurrentDrawing.DrawingText.transform.position.z + 1);
-                                    if (CurrentDrawing.BorderObjects.Count > 0)
+                                    if (CurrentDrawing.BorderObjects != null && CurrentDrawing.BorderObjects.Count > 0)
                                     {
                                         foreach (GameObject item in CurrentDrawing.BorderObjects)
                                         {
@@ -456,6 +466,7 @@ public class TDrawingDB : MonoBehaviour
                     }
                 }
             }
+            DestroyImmediate(item);
         }
         DrawingServer.Clear();
     }
@@ -498,6 +509,7 @@ public class TDrawingDB : MonoBehaviour
                         }
                     }
                 }
+                DestroyImmediate(DrawingServer[(int)ChilidName_ListIndex[i]]);
                 DrawingServer[(int)ChilidName_ListIndex[i]] = null;
             }
             DestroyImmediate(DrawingServer[DrawingName_Index].DrawingInstance);
@@ -516,6 +528,7 @@ public class TDrawingDB : MonoBehaviour
             {
                 DrawingServer[DrawingName_Index].Parent.ChildList.Remove(name);
             }
+            DestroyImmediate(DrawingServer[DrawingName_Index]);
             DrawingServer[DrawingName_Index] = null;
 
             ArrayList RemoveList = new ArrayList();
