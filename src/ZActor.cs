@@ -412,7 +412,7 @@ public class ZActor : MonoBehaviour
 			root = actorpose.MoveGravityRootNode (id, ref mandata.node[0], speed);
 			manmove.pose.status = actorpose.MoveGravity (id, ref mandata, speed);
 		} else {
-			speed = (speed > 0.0f) ? Mathf.Min (speed, 1.0f) : 1.0f;
+			speed = (speed > 0.0f) ? speed : 1.0f;
 			root = actorpose.MoveRootNode (id, ref mandata.node[0], speed);
 			manmove.pose.status = actorpose.Move (id, ref mandata, speed);
 		}
