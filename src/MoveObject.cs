@@ -16,8 +16,8 @@ public class MoveObject : MonoBehaviour {
 	}
 	
 	void OnMouseDown(){
-		Ray hitangle = Camera.main.ScreenPointToRay(new Vector3(Screen.width/2, Screen.height/2, 0));
-		dirdepth = hitangle.direction;
+		Ray centerRay = Camera.main.ScreenPointToRay(new Vector3(Screen.width/2, Screen.height/2, 0));
+		dirdepth = centerRay.direction;
 		dirdepth.y = 0;
 		dirdepth = dirdepth.normalized;
 

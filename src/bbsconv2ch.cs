@@ -283,9 +283,9 @@ public class bbsconv2ch : MonoBehaviour {
 			WWW www = new WWW (url);
 
 			//10秒でタイムアウトする。
-			float tt = Time.fixedTime;		//今はStart()からの秒数
+			float starttime = Time.fixedTime;		//今はStart()からの秒数
 			while(!www.isDone) {
-				if(Time.fixedTime - tt > 10) {
+				if(Time.fixedTime - starttime > 10) {
 					www.Dispose();
 					tvmlscriptmessage = tvmlscriptaux + "character:talk(name=A, text=\"タイムアウトしました。ネットが遅いみたいです\")\n";
 					flagGoDefaultPlay = true;
@@ -314,10 +314,8 @@ public class bbsconv2ch : MonoBehaviour {
 			byte[] temp = src.GetBytes(html);
 
 			//UTF8からS-JISに	
-			byte[] utf8_temp = System.Text.Encoding.Convert(src, dest, temp);
-			string utf8_str = dest.GetString(utf8_temp);  
-
-			html = utf8_str;
+			byte[] sjis_bytes = System.Text.Encoding.Convert(src, dest, temp);
+			html = dest.GetString(sjis_bytes);
 
 			www.Dispose();
 
@@ -348,9 +346,9 @@ public class bbsconv2ch : MonoBehaviour {
 
 		WWW www = new WWW (url);
 
-		float tt = Time.fixedTime;
+		float starttime = Time.fixedTime;
 		while(!www.isDone) {
-			if(Time.fixedTime - tt > 10) {
+			if(Time.fixedTime - starttime > 10) {
 				www.Dispose();
 				tvmlscriptmessage = tvmlscriptaux + "character:talk(name=A, text=\"タイムアウトしました。ネットが遅いみたいです\")\n";
 				flagGoDefaultPlay = true;
@@ -360,7 +358,6 @@ public class bbsconv2ch : MonoBehaviour {
 		}
 
 		if(!string.IsNullOrEmpty(www.error)) {
-			string err = www.error;
 			www.Dispose();
 			tvmlscriptmessage = tvmlscriptaux + "character:talk(name=A, text=\"WWWがなんかエラーですね\")\n"
 				+ "character:talk(name=A, text=\"ネットがつながってない？\")\n";
@@ -377,7 +374,7 @@ public class bbsconv2ch : MonoBehaviour {
 		Match mm = Regex.Match(html, @"<table(.*?)<table(.*?)<table(.*?)<table(.*?)<table", RegexOptions.Singleline | RegexOptions.IgnoreCase);
 		string tmp = mm.Groups[4].Value;
 
-		int[] ttt = new int[100];
+		int[] resnum = new int[100];
 		string[] surenum = new string[100];
 
 		int i = 0;
@@ -389,7 +386,7 @@ public class bbsconv2ch : MonoBehaviour {
 
 		i = 0;
 		foreach( Match m in Regex.Matches(tmp, @"<a href=(.*?)target=""body""(.*?)\(([0-9]+)\)</a>", RegexOptions.Singleline | RegexOptions.IgnoreCase)) {
-			ttt[i] = int.Parse(m.Groups[3].Value);
+			resnum[i] = int.Parse(m.Groups[3].Value);
 			i ++; 
 		}
 
@@ -410,12 +407,12 @@ public class bbsconv2ch : MonoBehaviour {
 		int final = 0;
 		int j;
 		for(j = startsearch + 1; j < numthr; j ++) {
-			if(ttt[j] > 50) break;
+			if(resnum[j] > 50) break;
 		}
 		final = j;
 		if(j == numthr) {
 			for(j = 0; j < numthr; j ++) {
-				if(ttt[j] > 50) break;
+				if(resnum[j] > 50) break;
 			}
 			final = j;
 		}

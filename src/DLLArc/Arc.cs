@@ -230,52 +230,52 @@ namespace DLLArc
 					text = rep.Replace(text, string.Empty);
 
 					//正規表現オブジェクト
-					MatchCollection m1 = Regex.Matches(text, @"(.*?)<br>", RegexOptions.Singleline | RegexOptions.IgnoreCase);
-					foreach (Match m in m1)
+					MatchCollection lines = Regex.Matches(text, @"(.*?)<br>", RegexOptions.Singleline | RegexOptions.IgnoreCase);
+					foreach (Match m in lines)
 					{
-						string text1 = m.Groups[1].Value;
+						string line = m.Groups[1].Value;
 
 						rep = new Regex(@"\n");
 
 						// 置換え
-						text1 = rep.Replace(text1, string.Empty);
+						line = rep.Replace(line, string.Empty);
 
 						rep = new Regex(@"\r");
-						text1 = rep.Replace(text1, string.Empty);
+						line = rep.Replace(line, string.Empty);
 
 						rep = new Regex(@"^(\s+)");
-						text1 = rep.Replace(text1, string.Empty);
+						line = rep.Replace(line, string.Empty);
 
 						rep = new Regex(@"<a.+?\/a>");
-						text1 = rep.Replace(text1, string.Empty);
+						line = rep.Replace(line, string.Empty);
 
 						rep = new Regex(@"<img.+?>");
-						text1 = rep.Replace(text1, string.Empty);
+						line = rep.Replace(line, string.Empty);
 
-						if (text1 != string.Empty)
+						if (line != string.Empty)
 						{
-							if (!isAsciiArt(text1))
+							if (!isAsciiArt(line))
 							{
 								// <subtitle>サブタイトル部分を抽出して、無力化>
-								match = Regex.Match(text1, @"<subtitle>(.*?)</subtitle>", RegexOptions.Singleline | RegexOptions.IgnoreCase);
+								match = Regex.Match(line, @"<subtitle>(.*?)</subtitle>", RegexOptions.Singleline | RegexOptions.IgnoreCase);
 
 								if (match.Success)
 								{
-									string text2 = match.Groups[1].Value;
+									string subtitle = match.Groups[1].Value;
 
 									rep = new Regex(@"<subtitle>(.*?)</subtitle>");
-									text1 = rep.Replace(text1, string.Empty);
+									line = rep.Replace(line, string.Empty);
 
-									flowtextsum = flowtextsum + "character: talk(name=" + controlChar + ", text=\"" + tvmlText(text1) + "\", caption=\""+ tvmlText(text2) +"\")" + "\n";
+									flowtextsum = flowtextsum + "character: talk(name=" + controlChar + ", text=\"" + tvmlText(line) + "\", caption=\""+ tvmlText(subtitle) +"\")" + "\n";
 								}
 								else
 								{
-									flowtextsum = flowtextsum + "character: talk(name=" + controlChar + ", text=\"" + tvmlText(text1) + "\")" + "\n";
+									flowtextsum = flowtextsum + "character: talk(name=" + controlChar + ", text=\"" + tvmlText(line) + "\")" + "\n";
 								}
 							}
 							else
 							{
-								flowtextsum = flowtextsum + "ASCIIART: " + text1 + "\n";
+								flowtextsum = flowtextsum + "ASCIIART: " + line + "\n";
 							}
 						}
 					}
