@@ -332,9 +332,7 @@ public class TDrawing : MonoBehaviour {
 	}
 
 	IEnumerator LoadTexture_IE(string filename, GameObject ImagePlane){
-		TFILE_TYPE filetype = TFILE_TYPE.ANOTHER;
-
-		this.m_TLoadTexture.SetPath(filename, filetype);
+		this.m_TLoadTexture.SetPath(filename, TFILE_TYPE.ANOTHER);
 		yield return StartCoroutine(this.m_TLoadTexture.LoadTexture());
 
 		if(this.m_TLoadTexture.GetTexture() != null){

@@ -372,7 +372,6 @@ public class ZTvmlengine : MonoBehaviour
 
 	private bool waiting()
 	{
-		bool flag = true;
 		bool wait = false;
 
 		if (this.flagstepforward == true) {
@@ -498,13 +497,13 @@ public class ZTvmlengine : MonoBehaviour
 		System.Collections.Generic.List<TDrawing> drawingserver = drawingdb.DrawingServer;
 		foreach (TDrawing draw in drawingserver) {
 			if (draw.getMoveAsync () && draw.getStatusMove ()) {
-				wait |= flag;
+				wait = true;
 			}
 			if (draw.getFadeAsync () && draw.getStatusFade ()) {
-				wait |= flag;
+				wait = true;
 			}
 			if (!draw.GetStatusTexture () && draw.Type == DRAWING_TYPE.SETIMAGE) {
-				wait |= flag;
+				wait = true;
 			}
         }
         // direct
@@ -605,8 +604,8 @@ public class ZTvmlengine : MonoBehaviour
 				if (actor == null) {
 					return; // unknown actor
 				}
-				string visible = getParameter (doit, "switch").cval;
-				bool sw = (visible == "on") ? true : false;
+				string onoff = getParameter (doit, "switch").cval;
+				bool sw = (onoff == "on") ? true : false;
 				string type = getParameter (doit, "type").cval;
 				float speed = getParameter (doit, "speed").fval;
 				float degree = getParameter (doit, "degree").fval;
@@ -640,8 +639,7 @@ public class ZTvmlengine : MonoBehaviour
 				bool hs = (getParameter (doit, "headswing").pis == E_PARSER_PARAMETER_IS.NUMBER) ? false : true;
 				bool ws = (getParameter (doit, "waistlevel").pis == E_PARSER_PARAMETER_IS.NUMBER) ? false : true;
 
-				E_PARSER_PARAMETER_IS knd = getParameter (doit, "step").pis;
-				if (knd == E_PARSER_PARAMETER_IS.NUMBER) {
+				if (getParameter (doit, "step").pis == E_PARSER_PARAMETER_IS.NUMBER) {
 					actor.Walk (step, speed, stride, raise, updown, bodyswing, armswing, headswing, waistlevel, s, r, ud, bs, as_a, hs, ws);
 				} else {
 					actor.Walk (x, z, speed, stride, raise, updown, bodyswing, armswing, headswing, waistlevel, s, r, ud, bs, as_a, hs, ws);
@@ -866,9 +864,9 @@ public class ZTvmlengine : MonoBehaviour
 				if (actor == null) {
 					return; // unknown actor
 				}
-				string visible = getParameter (doit, "switch").cval;
+				string onoff = getParameter (doit, "switch").cval;
 				float degree = getParameter (doit, "degree").fval;
-				bool sw = (visible == "on") ? true : false;
+				bool sw = (onoff == "on") ? true : false;
 				actor.Shake (sw, degree);
 			}
 
@@ -877,10 +875,10 @@ public class ZTvmlengine : MonoBehaviour
 				if (actor == null) {
 					return; // unknown actor
 				}
-				string visible = getParameter (doit, "switch").cval;
+				string onoff = getParameter (doit, "switch").cval;
 				float degree = getParameter (doit, "degree").fval;
 				float speed = getParameter (doit, "speed").fval;
-				bool sw = (visible == "on") ? true : false;
+				bool sw = (onoff == "on") ? true : false;
 				actor.manmove.openmouth.wait = doit.wait;
 				actor.Openmouth (sw, degree, speed);
 			} else if (doit.commandname == "wait_openmouth") {
@@ -895,11 +893,11 @@ public class ZTvmlengine : MonoBehaviour
 				if (actor == null) {
 					return; // unknown actor
 				}
-				string visible = getParameter (doit, "switch").cval;
+				string onoff = getParameter (doit, "switch").cval;
 				float speed = getParameter (doit, "speed").fval;
 				float degree = getParameter (doit, "degree").fval;
 				string type = getParameter (doit, "type").cval; // "left or right"
-				bool sw = (visible == "on") ? true : false;
+				bool sw = (onoff == "on") ? true : false;
 				actor.Swing (sw, speed, degree, type);
 			}
 
@@ -1041,9 +1039,9 @@ public class ZTvmlengine : MonoBehaviour
 				if (actor == null) {
 					return; // unknown actor
 				}
-				string visible = getParameter (doit, "switch").cval;
+				string onoff = getParameter (doit, "switch").cval;
 				string type = getParameter (doit, "type").cval;
-				bool sw = (visible == "on") ? true : false;
+				bool sw = (onoff == "on") ? true : false;
 				actor.Autogesture (sw, type);
 			}
 		}
@@ -1134,8 +1132,8 @@ public class ZTvmlengine : MonoBehaviour
 			
 			// autoswitching
 			else if (doit.commandname == "autoswitching") {
-				string visible = getParameter (doit, "switch").cval;
-				bool sw = (visible == "on") ? true : false;
+				string onoff = getParameter (doit, "switch").cval;
+				bool sw = (onoff == "on") ? true : false;
 				automation.Autoswitching (sw);
 			}
 
