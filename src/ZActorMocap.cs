@@ -113,9 +113,7 @@ public class ZActorMocap : MonoBehaviour {
 		}
 		
 		// モーションファイルを読み込む
-		int i = addData(mocapid, filename);
-
-		return i;
+		return addData(mocapid, filename);
 	}
 		
 	
@@ -391,41 +389,41 @@ public float getTotaltime(int id, int from, int to) {
 					
 					bvhjoint[bvhnode].inode=-1;
 					if(bvhjoint[bvhnode].name=="Hips"){
-						bvhjoint[bvhnode].inode=0;
+						bvhjoint[bvhnode].inode=(int)E_NODE.hip;
 					}else if(bvhjoint[bvhnode].name=="LeftHip"){
-						bvhjoint[bvhnode].inode=10;
+						bvhjoint[bvhnode].inode=(int)E_NODE.lhip;
 					}else if(bvhjoint[bvhnode].name=="LeftKnee"){
-						bvhjoint[bvhnode].inode=11;
+						bvhjoint[bvhnode].inode=(int)E_NODE.lknee;
 					}else if(bvhjoint[bvhnode].name=="LeftAnkle"){
-						bvhjoint[bvhnode].inode=12;
+						bvhjoint[bvhnode].inode=(int)E_NODE.lankle;
 					}else if(bvhjoint[bvhnode].name=="RightHip"){
-						bvhjoint[bvhnode].inode=14;
+						bvhjoint[bvhnode].inode=(int)E_NODE.rhip;
 					}else if(bvhjoint[bvhnode].name=="RightKnee"){
-						bvhjoint[bvhnode].inode=15;
+						bvhjoint[bvhnode].inode=(int)E_NODE.rknee;
 					}else if(bvhjoint[bvhnode].name=="RightAnkle"){
-						bvhjoint[bvhnode].inode=16;
+						bvhjoint[bvhnode].inode=(int)E_NODE.rankle;
 					}else if(bvhjoint[bvhnode].name=="Chest"){
-						bvhjoint[bvhnode].inode=1;
+						bvhjoint[bvhnode].inode=(int)E_NODE.chest;
 					}else if(bvhjoint[bvhnode].name=="LeftCollar"){
-						bvhjoint[bvhnode].inode=2;
+						bvhjoint[bvhnode].inode=(int)E_NODE.lcollar;
 					}else if(bvhjoint[bvhnode].name=="LeftShoulder"){
-						bvhjoint[bvhnode].inode=3;
+						bvhjoint[bvhnode].inode=(int)E_NODE.lshoulder;
 					}else if(bvhjoint[bvhnode].name=="LeftElbow"){
-						bvhjoint[bvhnode].inode=4;
+						bvhjoint[bvhnode].inode=(int)E_NODE.lelbow;
 					}else if(bvhjoint[bvhnode].name=="LeftWrist"){
-						bvhjoint[bvhnode].inode=5;
+						bvhjoint[bvhnode].inode=(int)E_NODE.lwrist;
 					}else if(bvhjoint[bvhnode].name=="RightCollar"){
-						bvhjoint[bvhnode].inode=6;
+						bvhjoint[bvhnode].inode=(int)E_NODE.rcollar;
 					}else if(bvhjoint[bvhnode].name=="RightShoulder"){
-						bvhjoint[bvhnode].inode=7;
+						bvhjoint[bvhnode].inode=(int)E_NODE.rshoulder;
 					}else if(bvhjoint[bvhnode].name=="RightElbow"){
-						bvhjoint[bvhnode].inode=8;
+						bvhjoint[bvhnode].inode=(int)E_NODE.relbow;
 					}else if(bvhjoint[bvhnode].name=="RightWrist"){
-						bvhjoint[bvhnode].inode=9;
+						bvhjoint[bvhnode].inode=(int)E_NODE.rwrist;
 					}else if(bvhjoint[bvhnode].name=="Neck"){
-						bvhjoint[bvhnode].inode=18;
+						bvhjoint[bvhnode].inode=(int)E_NODE.neck;
 					}else if(bvhjoint[bvhnode].name=="Head"){
-						bvhjoint[bvhnode].inode=19;
+						bvhjoint[bvhnode].inode=(int)E_NODE.head;
 					}
 				}
 				kaisou=3;
@@ -543,7 +541,7 @@ public float getTotaltime(int id, int from, int to) {
 			mdat.node[0].ry = mc.m_pData[previd1].node[0].ry;
 			mdat.node[0].rz = mc.m_pData[previd1].node[0].rz;
 
-			for(int i=1; i<23; i++) {
+			for(int i=1; i<(int)E_NODE.last; i++) {
 				mdat.node[i].rx = mc.m_pData[previd1].node[i].rx;
 				mdat.node[i].ry = mc.m_pData[previd1].node[i].ry;
 				mdat.node[i].rz = mc.m_pData[previd1].node[i].rz;
@@ -571,17 +569,17 @@ public float getTotaltime(int id, int from, int to) {
 			mdat.node[0].my = weight1*mc.m_pData[previd1].node[0].my + weight2*mc.m_pData[previd2].node[0].my - oy;
 
 		mdat.node[0].mz = weight1*mc.m_pData[previd1].node[0].mz + weight2*mc.m_pData[previd2].node[0].mz - oz;
-		for(int j=0; j<23; j++) {
+		for(int j=0; j<(int)E_NODE.last; j++) {
 		
-			float	fr;
+			float	fx;
 			float	fy;
 			float	fz;
 			
-			fr=mc.m_pData[previd1].node[j].rx-mc.m_pData[previd2].node[j].rx;
+			fx=mc.m_pData[previd1].node[j].rx-mc.m_pData[previd2].node[j].rx;
 			fy=mc.m_pData[previd1].node[j].ry-mc.m_pData[previd2].node[j].ry;
 			fz=mc.m_pData[previd1].node[j].rz-mc.m_pData[previd2].node[j].rz;
 			
-			if(Mathf.Abs(fr)>179.0f || Mathf.Abs(fy)>179.0f || Mathf.Abs(fz)>179.0f){
+			if(Mathf.Abs(fx)>179.0f || Mathf.Abs(fy)>179.0f || Mathf.Abs(fz)>179.0f){
 				mdat.node[j].rx=mc.m_pData[previd1].node[j].rx;
 				mdat.node[j].ry=mc.m_pData[previd1].node[j].ry;
 				mdat.node[j].rz=mc.m_pData[previd1].node[j].rz;

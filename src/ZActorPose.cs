@@ -250,7 +250,7 @@ public class ZActorPose : MonoBehaviour {
 	  /*--------------------------------------------------------*/
 	public void setFlagForDefaultpose(int id)
 	{
-		((poseDb)posedb[id]).flag[ROOTNODE] = 0;
+		((poseDb)posedb[id]).flag[ROOTNODE] = INVALID;
 		((poseDb)posedb[id]).frx[ROOTNODE] = 0;
 		((poseDb)posedb[id]).fry[ROOTNODE] = 0;
 		((poseDb)posedb[id]).frz[ROOTNODE] = 0;
@@ -261,7 +261,7 @@ public class ZActorPose : MonoBehaviour {
 
 		for (int i = 1;i <= JOINT_NUM;i++)
 		{
-			((poseDb)posedb[id]).flag[i] = 1;
+			((poseDb)posedb[id]).flag[i] = ENABLE;
 			((poseDb)posedb[id]).frx[i] = 1;
 			((poseDb)posedb[id]).fry[i] = 1;
 			((poseDb)posedb[id]).frz[i] = 1;
@@ -313,18 +313,18 @@ public class ZActorPose : MonoBehaviour {
         else if (joint == "RestOfAll")
         {
         	for (int j = 0;j <= JOINT_NUM;j++) {
-              if(((poseDb)posedb[id]).flag[j] == 0 ) {
+              if(((poseDb)posedb[id]).flag[j] == INVALID ) {
                   ((poseDb)posedb[id]).frx[j] = 1;
                   ((poseDb)posedb[id]).fry[j] = 1;
                   ((poseDb)posedb[id]).frz[j] = 1;
                   ((poseDb)posedb[id]).fmx[j] = 1;
                   ((poseDb)posedb[id]).fmy[j] = 1;
                   ((poseDb)posedb[id]).fmz[j] = 1;
-                  if (flagrx == 1)
+                  if (flagrx == (int)E_PARSER_PARAMETER_IS.EPPI_DEFAULT)
                   {
 	               ((poseDb)posedb[id]).posedatamem.node[j].rx = mandata.node[j].rx;
 					}
-				  else if (flagrx == 2)
+				  else if (flagrx == (int)E_PARSER_PARAMETER_IS.EPPI_OMITTED)
 					{
 	               ((poseDb)posedb[id]).frx[j] = 0;
 					}
@@ -332,11 +332,11 @@ public class ZActorPose : MonoBehaviour {
 				  {
                	   ((poseDb)posedb[id]).posedatamem.node[j].rx = rx;
         		  }
-                  if (flagry == 1)
+                  if (flagry == (int)E_PARSER_PARAMETER_IS.EPPI_DEFAULT)
 				  {
 	               ((poseDb)posedb[id]).posedatamem.node[j].ry = mandata.node[j].ry;
         		  }
-				  else if (flagry == 2)
+				  else if (flagry == (int)E_PARSER_PARAMETER_IS.EPPI_OMITTED)
 					{
 	               ((poseDb)posedb[id]).fry[j] = 0;
 					}
@@ -344,11 +344,11 @@ public class ZActorPose : MonoBehaviour {
 				  {
                	   ((poseDb)posedb[id]).posedatamem.node[j].ry = ry;
         		  }
-                  if (flagrz == 1)
+                  if (flagrz == (int)E_PARSER_PARAMETER_IS.EPPI_DEFAULT)
 				  {
 	               ((poseDb)posedb[id]).posedatamem.node[j].rz = mandata.node[j].rz;
 				  }
-				  else if (flagrz == 2)
+				  else if (flagrz == (int)E_PARSER_PARAMETER_IS.EPPI_OMITTED)
 					{
 	               ((poseDb)posedb[id]).frz[j] = 0;
 					}
@@ -356,11 +356,11 @@ public class ZActorPose : MonoBehaviour {
 				  {
                	   ((poseDb)posedb[id]).posedatamem.node[j].rz = rz;
 				  }
-				  if (flagmx == 1)
+				  if (flagmx == (int)E_PARSER_PARAMETER_IS.EPPI_DEFAULT)
 				  {
 	               ((poseDb)posedb[id]).posedatamem.node[j].mx = mandata.node[j].mx;
 				  }
-				  else if (flagmx == 2)
+				  else if (flagmx == (int)E_PARSER_PARAMETER_IS.EPPI_OMITTED)
 					{
 	               ((poseDb)posedb[id]).fmx[j] = 0;
 					}
@@ -368,11 +368,11 @@ public class ZActorPose : MonoBehaviour {
 				  {
                	   ((poseDb)posedb[id]).posedatamem.node[j].mx = mx;
 			       }
-                  if (flagmy == 1)
+                  if (flagmy == (int)E_PARSER_PARAMETER_IS.EPPI_DEFAULT)
 				  {
 	               ((poseDb)posedb[id]).posedatamem.node[j].my = mandata.node[j].my;
 				  }
-				  else if (flagmy == 2)
+				  else if (flagmy == (int)E_PARSER_PARAMETER_IS.EPPI_OMITTED)
 					{
 	               ((poseDb)posedb[id]).fmy[j] = 0;
 					}
@@ -380,11 +380,11 @@ public class ZActorPose : MonoBehaviour {
 				  {
                	   ((poseDb)posedb[id]).posedatamem.node[j].my = my;
 				  }
-                  if (flagmz == 1)
+                  if (flagmz == (int)E_PARSER_PARAMETER_IS.EPPI_DEFAULT)
 				  {
 	               ((poseDb)posedb[id]).posedatamem.node[j].mz = mandata.node[j].mz;
 				  }
-				  else if (flagmz == 2)
+				  else if (flagmz == (int)E_PARSER_PARAMETER_IS.EPPI_OMITTED)
 					{
 	               ((poseDb)posedb[id]).fmz[j] = 0;
 					}
@@ -392,7 +392,7 @@ public class ZActorPose : MonoBehaviour {
 				  {
                	   ((poseDb)posedb[id]).posedatamem.node[j].mz = mz;
 				  }
-                  ((poseDb)posedb[id]).flag[j] = 1;
+                  ((poseDb)posedb[id]).flag[j] = ENABLE;
               }
           }
           return;
@@ -405,11 +405,11 @@ public class ZActorPose : MonoBehaviour {
         ((poseDb)posedb[id]).fmx[jointid] = 1;
         ((poseDb)posedb[id]).fmy[jointid] = 1;
         ((poseDb)posedb[id]).fmz[jointid] = 1;
-        if (flagrx == 1)
+        if (flagrx == (int)E_PARSER_PARAMETER_IS.EPPI_DEFAULT)
 		{
 	        ((poseDb)posedb[id]).posedatamem.node[jointid].rx = mandata.node[jointid].rx;
         }
-        else if (flagrx == 2)
+        else if (flagrx == (int)E_PARSER_PARAMETER_IS.EPPI_OMITTED)
 		{
 	        ((poseDb)posedb[id]).frx[jointid] = 0;
 		}
@@ -417,11 +417,11 @@ public class ZActorPose : MonoBehaviour {
         {
             ((poseDb)posedb[id]).posedatamem.node[jointid].rx = rx;
         }
-        if (flagry == 1)
+        if (flagry == (int)E_PARSER_PARAMETER_IS.EPPI_DEFAULT)
 	{
 	        ((poseDb)posedb[id]).posedatamem.node[jointid].ry = mandata.node[jointid].ry;
         }
-        else if (flagry == 2)
+        else if (flagry == (int)E_PARSER_PARAMETER_IS.EPPI_OMITTED)
 	{
 	        ((poseDb)posedb[id]).fry[jointid] = 0;
 	}
@@ -429,12 +429,12 @@ public class ZActorPose : MonoBehaviour {
         {
             ((poseDb)posedb[id]).posedatamem.node[jointid].ry = ry;
         }
-        if (flagrz == 1)
+        if (flagrz == (int)E_PARSER_PARAMETER_IS.EPPI_DEFAULT)
 	{
 	        ((poseDb)posedb[id]).posedatamem.node[jointid].rz = mandata.node[jointid].rz;
         }
 	else
-	if (flagrz == 2)
+	if (flagrz == (int)E_PARSER_PARAMETER_IS.EPPI_OMITTED)
 	{
 	        ((poseDb)posedb[id]).frz[jointid] = 0;
 	}
@@ -442,12 +442,12 @@ public class ZActorPose : MonoBehaviour {
         {
             ((poseDb)posedb[id]).posedatamem.node[jointid].rz = rz;
         }
-	if (flagmx == 1)
+	if (flagmx == (int)E_PARSER_PARAMETER_IS.EPPI_DEFAULT)
 	{
 	        ((poseDb)posedb[id]).posedatamem.node[jointid].mx = mandata.node[jointid].mx;
 	}
         else
-        if (flagmx == 2)
+        if (flagmx == (int)E_PARSER_PARAMETER_IS.EPPI_OMITTED)
 	{
 	        ((poseDb)posedb[id]).fmx[jointid] = 0;
 	}
@@ -455,12 +455,12 @@ public class ZActorPose : MonoBehaviour {
         {
             ((poseDb)posedb[id]).posedatamem.node[jointid].mx = mx;
         }
-        if (flagmy == 1)
+        if (flagmy == (int)E_PARSER_PARAMETER_IS.EPPI_DEFAULT)
 	{
 	        ((poseDb)posedb[id]).posedatamem.node[jointid].my = mandata.node[jointid].my;
         }
 	else
-	if (flagmy == 2)
+	if (flagmy == (int)E_PARSER_PARAMETER_IS.EPPI_OMITTED)
 	{
 	        ((poseDb)posedb[id]).fmy[jointid] = 0;
 	}
@@ -468,12 +468,12 @@ public class ZActorPose : MonoBehaviour {
         {
             ((poseDb)posedb[id]).posedatamem.node[jointid].my = my;
         }
-	if (flagmz == 1)
+	if (flagmz == (int)E_PARSER_PARAMETER_IS.EPPI_DEFAULT)
 	{
 	        ((poseDb)posedb[id]).posedatamem.node[jointid].mz = mandata.node[jointid].mz;
 	}
 	else
-        if (flagmz == 2)
+        if (flagmz == (int)E_PARSER_PARAMETER_IS.EPPI_OMITTED)
 	{
 	        ((poseDb)posedb[id]).fmz[jointid] = 0;
 	}
@@ -482,7 +482,7 @@ public class ZActorPose : MonoBehaviour {
             ((poseDb)posedb[id]).posedatamem.node[jointid].mz = mz;
         }
 
-        ((poseDb)posedb[id]).flag[jointid] = 1;
+        ((poseDb)posedb[id]).flag[jointid] = ENABLE;
         ((poseDb)posedb[id]).frelative[jointid] = relative;
 	}
 
@@ -672,7 +672,7 @@ public class ZActorPose : MonoBehaviour {
 		if (mul1 <= 0.0f) mul1 = 0.0001f;
 		
 		for (int j = 0;j <= JOINT_NUM;j++) {
-			if(((poseDb)posedb[id]).flag[j] == 1) {
+			if(((poseDb)posedb[id]).flag[j] == ENABLE) {
 				float poseRXDistance; 
 				if (((poseDb)posedb[id]).frx[j] == 1)
 				{
@@ -733,7 +733,7 @@ public class ZActorPose : MonoBehaviour {
 		if (mul1 <= 0.0f) mul1 = 0.0001f;
 		
 		int j = ROOTNODE;
-		if(((poseDb)posedb[id]).flag[j] == 1) {
+		if(((poseDb)posedb[id]).flag[j] == ENABLE) {
 			float poseRXDistance; 
 			if (((poseDb)posedb[id]).frx[j] == 1)
 			{
@@ -800,7 +800,7 @@ public class ZActorPose : MonoBehaviour {
 
       if (time > 0.01f) {
               for (int j = 1;j <= JOINT_NUM;j++) {
-          if (((poseDb)posedb[id]).flag[j] == 1) {
+          if (((poseDb)posedb[id]).flag[j] == ENABLE) {
               if (((poseDb)posedb[id]).frx[j] == 1)
                   dat.node[j].rx = ((poseDb)posedb[id]).movecoeff[j].rxua * dtime + ((poseDb)posedb[id]).movecoeff[j].rxub;
               if (((poseDb)posedb[id]).fry[j] == 1)
@@ -819,7 +819,7 @@ public class ZActorPose : MonoBehaviour {
          }
         } else {
           for (int j = 1;j <= JOINT_NUM;j++) {
-          if (((poseDb)posedb[id]).flag[j] == 1) {
+          if (((poseDb)posedb[id]).flag[j] == ENABLE) {
               if (((poseDb)posedb[id]).frx[j] == 1)
                   dat.node[j].rx = ((poseDb)posedb[id]).posedata.node[j].rx ;
               if (((poseDb)posedb[id]).fry[j] == 1)
@@ -855,7 +855,7 @@ public class ZActorPose : MonoBehaviour {
 
       if (time > 0.01f) {
       	int j = ROOTNODE;
-          if (((poseDb)posedb[id]).flag[j] == 1) {
+          if (((poseDb)posedb[id]).flag[j] == ENABLE) {
               if (((poseDb)posedb[id]).frx[j] == 1)
                   dat.rx = ((poseDb)posedb[id]).movecoeff[j].rxua * dtime + ((poseDb)posedb[id]).movecoeff[j].rxub;
               if (((poseDb)posedb[id]).fry[j] == 1)
@@ -872,7 +872,7 @@ public class ZActorPose : MonoBehaviour {
 
         } else {
           int j = ROOTNODE;
-          if (((poseDb)posedb[id]).flag[j] == 1) {
+          if (((poseDb)posedb[id]).flag[j] == ENABLE) {
               if (((poseDb)posedb[id]).frx[j] == 1)
                   dat.rx = ((poseDb)posedb[id]).posedata.node[j].rx ;
               if (((poseDb)posedb[id]).fry[j] == 1)
@@ -899,7 +899,7 @@ public class ZActorPose : MonoBehaviour {
 
 		if (dtime <= 0.0f) dtime = 0.0000001f;
 		for (int j = 0;j <= JOINT_NUM;j++) {
-        if(((poseDb)posedb[id]).flag[j] == 1) {
+        if(((poseDb)posedb[id]).flag[j] == ENABLE) {
             float poseRXDistance; 
             if (((poseDb)posedb[id]).frx[j] == 1)
             {
@@ -958,7 +958,7 @@ public class ZActorPose : MonoBehaviour {
 
 		if (dtime <= 0.0f) dtime = 0.0000001f;
 		int j = ROOTNODE;
-        if(((poseDb)posedb[id]).flag[j] == 1) {
+        if(((poseDb)posedb[id]).flag[j] == ENABLE) {
             float poseRXDistance; 
             if (((poseDb)posedb[id]).frx[j] == 1)
             {
@@ -1025,7 +1025,7 @@ public class ZActorPose : MonoBehaviour {
 
       if (time > 0.01f) {
           for (int j = 1;j <= JOINT_NUM;j++) {
-          if (((poseDb)posedb[id]).flag[j] == 1) {
+          if (((poseDb)posedb[id]).flag[j] == ENABLE) {
               if (((poseDb)posedb[id]).frx[j] == 1)
                   dat.node[j].rx = ((poseDb)posedb[id]).movecoeff[j].rxga * dtime + ((poseDb)posedb[id]).movecoeff[j].rxgb;
               if (((poseDb)posedb[id]).fry[j] == 1)
@@ -1042,7 +1042,7 @@ public class ZActorPose : MonoBehaviour {
         }
       } else {
           for (int j = 1;j <= JOINT_NUM;j++) {
-          if (((poseDb)posedb[id]).flag[j] == 1) {
+          if (((poseDb)posedb[id]).flag[j] == ENABLE) {
               if (((poseDb)posedb[id]).frx[j] == 1)
                   dat.node[j].rx = ((poseDb)posedb[id]).posedata.node[j].rx ;
               if (((poseDb)posedb[id]).fry[j] == 1)
@@ -1080,7 +1080,7 @@ public class ZActorPose : MonoBehaviour {
 
       if (time > 0.01f) {
           int j = ROOTNODE;
-          if (((poseDb)posedb[id]).flag[j] == 1) {
+          if (((poseDb)posedb[id]).flag[j] == ENABLE) {
               if (((poseDb)posedb[id]).frx[j] == 1)
                   dat.rx = ((poseDb)posedb[id]).movecoeff[j].rxga * dtime + ((poseDb)posedb[id]).movecoeff[j].rxgb;
               if (((poseDb)posedb[id]).fry[j] == 1)
@@ -1096,7 +1096,7 @@ public class ZActorPose : MonoBehaviour {
             }
       } else {
           int j = ROOTNODE;
-          if (((poseDb)posedb[id]).flag[j] == 1) {
+          if (((poseDb)posedb[id]).flag[j] == ENABLE) {
               if (((poseDb)posedb[id]).frx[j] == 1)
                   dat.rx = ((poseDb)posedb[id]).posedata.node[j].rx ;
               if (((poseDb)posedb[id]).fry[j] == 1)

@@ -194,8 +194,8 @@ public class ZTts : MonoBehaviour {
 			kigouflg = true;
 
 			int cbPos = cutted_text.IndexOf("<aquestalk>", StringComparison.OrdinalIgnoreCase);
-			int ceCos = cutted_text.LastIndexOf("</aquestalk>", StringComparison.OrdinalIgnoreCase);
-			cutted_text = cutted_text.Substring(11, ceCos-11);
+			int cePos = cutted_text.LastIndexOf("</aquestalk>", StringComparison.OrdinalIgnoreCase);
+			cutted_text = cutted_text.Substring(11, cePos-11);
 		}else{
 			kigouflg = false;
 		}
