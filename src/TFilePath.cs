@@ -73,38 +73,38 @@ public class TFilePath : MonoBehaviour
 	//check if filepath is movietexture file.
 	public bool MOVIEFILEPATH_VALID(string filepath)
 	{		
-		bool FtypeV = false;//if file type is movie, and extesion supported
-		bool VextV = false; //is file exsit
+		bool typeValid = false;//if file type is movie, and extesion supported
+		bool fileExists = false; //is file exsit
 		string[] filenames = filepath.Split('.');
 		string ext = filenames[filenames.Length - 1];
 		
 		foreach (string type in System.Enum.GetNames(typeof(MOVIE_FILE_TYPE))) {
 			if (type.CompareTo(ext) == 0) {
-				FtypeV = true;
+				typeValid = true;
 				break;
 			}
 		}
-		VextV = true;
-        FtypeV = true;
-		return FtypeV && VextV;
+		fileExists = true;
+        typeValid = true;
+		return typeValid && fileExists;
 	}
 	
 	public bool IMAGEFILEPATH_VALID(string filepath)
 	{		
-		bool FtypeV = false;
-		bool VextV = false; //is file exsit
+		bool typeValid = false;
+		bool fileExists = false; //is file exsit
 		
 		string[] filenames = filepath.Split('.');
 		string ext = filenames[filenames.Length - 1];
 		
 		foreach (string type in System.Enum.GetNames(typeof(IMAGE_FILE_TYPE))) {
 			if (type.CompareTo(ext) == 0) {
-				FtypeV = true;
+				typeValid = true;
 				break;
 			}
 		}
-		VextV = true;
-		FtypeV = true;
-		return FtypeV && VextV;
+		fileExists = true;
+		typeValid = true;
+		return typeValid && fileExists;
 	}
 }

@@ -51,7 +51,7 @@ namespace DrawingHelper
     }
 }
 
-public class SetTextAtrribute
+public class SetTextAttribute
 {
     public string Name;
     public string Text;
@@ -132,7 +132,7 @@ public class TDrawingDB : MonoBehaviour
 				// calc by parent
 				float AlignX = 0;
 				float AlignY = 0;
-				string _Overtext = string.Empty;
+				string _FontSize = string.Empty;
                 if (DrawingInfo.Parent == null)
                 {
                     DrawingHelper.DrawingAccessories.GetPlaneSize(DrawingInfo.DA.width, DrawingInfo.DA.height, _width, _height, out _drawingwidth, out _drawingheight);
@@ -164,16 +164,16 @@ public class TDrawingDB : MonoBehaviour
 					Color c;
 					DrawingHelper.DrawingAccessories.GetColorWithTone(DrawingInfo.DA.basecolor, DrawingInfo.DA.halftone, out c);
 					DrawingInfo.DrawingInstance.GetComponent<GUITexture>().color = c;
-                    ArrayList error_border_elements;
-                    DrawingHelper.DrawingAccessories.GetTextWithAttribute(DrawingInfo.DA.text, DrawingInfo.DrawingText, DrawingInfo.DrawingInstance, ref _Overtext, out DrawingInfo.DrawingText, out error_border_elements);
+                    ArrayList border_elements;
+                    DrawingHelper.DrawingAccessories.GetTextWithAttribute(DrawingInfo.DA.text, DrawingInfo.DrawingText, DrawingInfo.DrawingInstance, ref _FontSize, out DrawingInfo.DrawingText, out border_elements);
 					DrawingHelper.DrawingAccessories.GetOverText(DrawingInfo.DA.overtext, DrawingInfo.DrawingText, DrawingInfo.DrawingInstance, out DrawingInfo.DrawingText);
 					foreach(GameObject obj in DrawingInfo.BorderObjects)
 					{
 						DestroyImmediate(obj);
 					}
                     DrawingInfo.BorderObjects.Clear();
-					DrawingHelper.DrawingAccessories.EffectToBorderElement(error_border_elements, DrawingInfo.DrawingText);
-					DrawingInfo.BorderObjects = error_border_elements;
+					DrawingHelper.DrawingAccessories.EffectToBorderElement(border_elements, DrawingInfo.DrawingText);
+					DrawingInfo.BorderObjects = border_elements;
 				}
             }
         }
@@ -477,7 +477,7 @@ public class TDrawingDB : MonoBehaviour
             return;
         }
         int DrawingName_Index = -1;
-        ArrayList ChilidName_ListIndex = new ArrayList();
+        ArrayList ChildName_ListIndex = new ArrayList();
         for (int i = 0; i < DrawingServer.Count; i++)
         {
             if (DrawingServer[i].Name == name)
@@ -488,29 +488,29 @@ public class TDrawingDB : MonoBehaviour
             {
                 if (DrawingServer[i].Parent.Name == name)
                 {
-                    ChilidName_ListIndex.Add(i);
+                    ChildName_ListIndex.Add(i);
                 }
             }
         }
 
         if (DrawingName_Index != -1)
         {
-            for (int i = 0; i < ChilidName_ListIndex.Count; i++)
+            for (int i = 0; i < ChildName_ListIndex.Count; i++)
             {
-                DestroyImmediate(DrawingServer[(int)ChilidName_ListIndex[i]].DrawingInstance);
-                if (DrawingServer[(int)ChilidName_ListIndex[i]].Type == DRAWING_TYPE.SETTEXT)
+                DestroyImmediate(DrawingServer[(int)ChildName_ListIndex[i]].DrawingInstance);
+                if (DrawingServer[(int)ChildName_ListIndex[i]].Type == DRAWING_TYPE.SETTEXT)
                 {
-                    DestroyImmediate(DrawingServer[(int)ChilidName_ListIndex[i]].DrawingText);
-                    if (DrawingServer[(int)ChilidName_ListIndex[i]].BorderObjects != null)
+                    DestroyImmediate(DrawingServer[(int)ChildName_ListIndex[i]].DrawingText);
+                    if (DrawingServer[(int)ChildName_ListIndex[i]].BorderObjects != null)
                     {
-                        foreach (GameObject f in DrawingServer[(int)ChilidName_ListIndex[i]].BorderObjects)
+                        foreach (GameObject f in DrawingServer[(int)ChildName_ListIndex[i]].BorderObjects)
                         {
                             DestroyImmediate(f);
                         }
                     }
                 }
-                DestroyImmediate(DrawingServer[(int)ChilidName_ListIndex[i]]);
-                DrawingServer[(int)ChilidName_ListIndex[i]] = null;
+                DestroyImmediate(DrawingServer[(int)ChildName_ListIndex[i]]);
+                DrawingServer[(int)ChildName_ListIndex[i]] = null;
             }
             DestroyImmediate(DrawingServer[DrawingName_Index].DrawingInstance);
             if (DrawingServer[DrawingName_Index].Type == DRAWING_TYPE.SETTEXT)
