@@ -88,7 +88,7 @@ public class StartTests : IDisposable
 	}
 
 	[Fact]
-	public void Job1_StartReadsTheFirstLongThreadAfterTheIntroAndThenTheNext()
+	public void StartReadsTheFirstLongThreadAfterTheIntroAndThenTheNext()
 	{
 		Program.Start(null);
 		Assert.True(Until("caption スレタイは") >= 0);
@@ -98,7 +98,7 @@ public class StartTests : IDisposable
 	}
 
 	[Fact]
-	public void Job2_GetThreadFetchesAndPlaysTheNextOne()
+	public void GetThreadFetchesAndPlaysTheNextOne()
 	{
 		Start2chconv();
 		Program.Do("click Pause");
@@ -112,7 +112,7 @@ public class StartTests : IDisposable
 	[InlineData("none.html", "ファイルが無いみたいです")]
 	[InlineData("2.html", "スレッドのHTML解析に失敗している可能性が大です")]
 	[InlineData("http://127.0.0.1:1/", "WWWがなんかエラーですね")]
-	public void Job3_FieldAndEnterPlayAThreadOrSpeakTheError(string input, string caption)
+	public void FieldAndEnterPlayAThreadOrSpeakTheError(string input, string caption)
 	{
 		Start2chconv();
 		if (input == "http://127.0.0.1:1/") Environment.SetEnvironmentVariable("http_proxy", null);
@@ -121,7 +121,7 @@ public class StartTests : IDisposable
 	}
 
 	[Fact]
-	public void Job4_PauseHoldsTheLineAndPlayGoesOn()
+	public void PauseHoldsTheLineAndPlayGoesOn()
 	{
 		ZTvmlengine engine = Start2chconv();
 		for (int i = 0; i < 2; i++) {
@@ -136,7 +136,7 @@ public class StartTests : IDisposable
 	}
 
 	[Fact]
-	public void Job5_FFAndRightArrowSkipALine()
+	public void FFAndRightArrowSkipALine()
 	{
 		Start2chconv();
 		Assert.InRange(Until("caption かきくけこあいうえお", "click FF"), 0, 10);
@@ -144,7 +144,7 @@ public class StartTests : IDisposable
 	}
 
 	[Fact]
-	public void Job6_SpeedSliderMakesTalkFasterOrSlower()
+	public void SpeedSliderMakesTalkFasterOrSlower()
 	{
 		Start2chconv();
 		Until("caption かきくけこあいうえお", "slider 1 -1");
@@ -154,7 +154,7 @@ public class StartTests : IDisposable
 	}
 
 	[Fact]
-	public void Job7_VolumeSliderSetsTheListenerVolume()
+	public void VolumeSliderSetsTheListenerVolume()
 	{
 		Program.Start(null);
 		Program.Do("slider 2 0.5");
@@ -162,7 +162,7 @@ public class StartTests : IDisposable
 	}
 
 	[Fact]
-	public void Job8_ButtonsOpenTheThreadAndTheHelp()
+	public void ButtonsOpenTheThreadAndTheHelp()
 	{
 		Start2chconv();
 		Assert.Contains("OpenURL: http://hayabusa3.2ch.sc/test/read.cgi/news/3/", Opened("click スレッドをブラウザで見る"));
@@ -170,7 +170,7 @@ public class StartTests : IDisposable
 	}
 
 	[Fact]
-	public void Job9_VolumeAndSpeedAreKeptAcrossARestart()
+	public void VolumeAndSpeedAreKeptAcrossARestart()
 	{
 		Program.Start(null);
 		Program.Do("slider 1 0.5");
@@ -183,7 +183,7 @@ public class StartTests : IDisposable
 	}
 
 	[Fact]
-	public void Job10_DemoPlaysStopsAndSetsTheVolume()
+	public void DemoPlaysStopsAndSetsTheVolume()
 	{
 		ZTvmlengine engine = Program.Start("camera: switch(name=CamA)\ncharacter: talk(name=A, text=\"こんにちは\")\n").GetComponent<ZTvmlengine>();
 		Assert.True(Until("caption こんにちは", "click Play") >= 0);
@@ -197,7 +197,7 @@ public class StartTests : IDisposable
 	}
 
 	[Fact]
-	public void Job24_DragMovesAnActorOnTheFloorAndTheWheelTurnsIt()
+	public void DragMovesAnActorOnTheFloorAndTheWheelTurnsIt()
 	{
 		Program.Start("");
 		Program.Do("run 0.1");

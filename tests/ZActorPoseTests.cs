@@ -13,8 +13,8 @@ public class ZActorPoseTests
 	{
 		ZActorPose db = new GameObject().AddComponent<ZActorPose>();
 		ManData now = new ManData { node = new Node[50] };
-		now.node[3] = new Node { rx = 10, ry = 20, rz = 30, mx = 1 };
-		now.node[19].rx = 40;
+		now.node[(int)E_NODE.lshoulder] = new Node { rx = 10, ry = 20, rz = 30, mx = 1 };
+		now.node[(int)E_NODE.head].rx = 40;
 		int id = db.makePoseID("p");
 		// flags: 0 the value given, 1 the current pose's, 2 not moved
 		db.addData(id, "LeftUpperArm", 90, 0, 0, 0, 0, 0, 0, 1, 2, 0, 1, 2, now, false);
@@ -26,17 +26,17 @@ public class ZActorPoseTests
 		db.initMoveUniform(id, dat, 1.0f);
 		PlayerLoop.Run(0.5f);
 		Assert.True(db.MoveUniform(id, ref dat, 1.0f));
-		Assert.Equal(50, dat.node[3].rx, 3);
-		Assert.Equal(0.5f, dat.node[3].mx, 3);
-		Assert.Equal(45, dat.node[19].rx, 3);
-		Assert.Equal(2.5f, dat.node[5].rx, 3);
+		Assert.Equal(50, dat.node[(int)E_NODE.lshoulder].rx, 3);
+		Assert.Equal(0.5f, dat.node[(int)E_NODE.lshoulder].mx, 3);
+		Assert.Equal(45, dat.node[(int)E_NODE.head].rx, 3);
+		Assert.Equal(2.5f, dat.node[(int)E_NODE.lwrist].rx, 3);
 
 		PlayerLoop.Run(0.6f);
 		Assert.False(db.MoveUniform(id, ref dat, 1.0f));
-		Node arm = dat.node[3];
+		Node arm = dat.node[(int)E_NODE.lshoulder];
 		Assert.Equal(new[] { 90f, 20, 30, 0 }, new[] { arm.rx, arm.ry, arm.rz, arm.mx });
-		Assert.Equal(50, dat.node[19].rx, 3); // relative: 40 + 10
-		Assert.Equal(5, dat.node[5].rx, 3); // only the joints not defined before
+		Assert.Equal(50, dat.node[(int)E_NODE.head].rx, 3); // relative: 40 + 10
+		Assert.Equal(5, dat.node[(int)E_NODE.lwrist].rx, 3); // only the joints not defined before
 	}
 
 	// a pose on Root moves the actor: D rises 5 cm in each type of move

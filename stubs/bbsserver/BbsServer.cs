@@ -42,9 +42,9 @@ public static class BbsServer
 				} else if (thread.Success && File.Exists(file)) {
 					body = File.ReadAllBytes(file);
 				}
-				string head = body == null ? "404 Not Found" : "200 OK";
-				body = body ?? Encoding.ASCII.GetBytes(head);
-				byte[] header = Encoding.ASCII.GetBytes("HTTP/1.1 " + head + "\r\nContent-Type: text/html; charset=UTF-8\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
+				string status = body == null ? "404 Not Found" : "200 OK";
+				body = body ?? Encoding.ASCII.GetBytes(status);
+				byte[] header = Encoding.ASCII.GetBytes("HTTP/1.1 " + status + "\r\nContent-Type: text/html; charset=UTF-8\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
 				stream.Write(header, 0, header.Length);
 				stream.Write(body, 0, body.Length);
 			}
