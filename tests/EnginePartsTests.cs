@@ -1,8 +1,6 @@
 using System;
-using System.Globalization;
 using System.IO;
 using System.Text;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -185,13 +183,7 @@ public class EnginePartsTests
 		SoundFolder();
 		ZSound s = new GameObject().AddComponent<ZSoundDB>().AddSound("beep", "beep");
 		// read alike where the decimal mark is a comma
-		CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-		try {
-			Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
-			s.Level(level);
-		} finally {
-			Thread.CurrentThread.CurrentCulture = culture;
-		}
+		Script.InCommaCulture(() => s.Level(level));
 		Assert.Equal(volume, GameObject.Find("beep").GetComponent<AudioSource>().volume, 3);
 	}
 

@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -27,5 +29,17 @@ public static class Script
 		}
 		Assert.False(engine.getStatusPlay());
 		return frames;
+	}
+
+	// runs the action where the decimal mark is a comma
+	public static void InCommaCulture(Action action)
+	{
+		CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+		try {
+			Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+			action();
+		} finally {
+			Thread.CurrentThread.CurrentCulture = culture;
+		}
 	}
 }

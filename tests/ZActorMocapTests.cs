@@ -1,6 +1,4 @@
-using System.Globalization;
 using System.IO;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -42,13 +40,7 @@ Frame Time: 0.5
 
 		Assert.Equal(-1, db.Openmocap("none", "none.bvh"));
 		// read alike where the decimal mark is a comma
-		CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-		try {
-			Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
-			Assert.Equal(0, db.Openmocap("walk", "walk.bvh"));
-		} finally {
-			Thread.CurrentThread.CurrentCulture = culture;
-		}
+		Script.InCommaCulture(() => Assert.Equal(0, db.Openmocap("walk", "walk.bvh")));
 		int id = db.getMocapID("walk");
 		Assert.Equal(3, db.getFrameCount(id));
 		Assert.Equal(1.5f, db.getTotaltime(id, 0, -1), 4);
